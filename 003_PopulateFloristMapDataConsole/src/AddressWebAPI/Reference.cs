@@ -1,0 +1,601 @@
+namespace PopulateFloristMapDataConsole.AddressWebAPI {
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.42")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(object[]))]
+    [System.Web.Services.WebServiceBindingAttribute(Name="AddressVerificationServiceSoap", Namespace="http://calvolor.com/webservices/")]
+    public class AddressVerificationService : System.Web.Services.Protocols.SoapHttpClientProtocol {
+        
+        private Authentication authenticationValueField;
+        
+        private System.Threading.SendOrPostCallback VerifyPostalCodeOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback ValidateAddressAndAssignZoneOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback ValidateAddressOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetCityStateByPostalCodeOperationCompleted;
+        
+        private bool useDefaultCredentialsSetExplicitly;
+        
+        /// <remarks/>
+        public AddressVerificationService() {
+            this.Url = global::PopulateFloristMapDataConsole.Properties.Settings.Default.PopulateFloristMapDataConsole_AddressWebAPI_AddressVerificationService;
+            if ((this.IsLocalFileSystemWebService(this.Url) == true)) {
+                this.UseDefaultCredentials = true;
+                this.useDefaultCredentialsSetExplicitly = false;
+            }
+            else {
+                this.useDefaultCredentialsSetExplicitly = true;
+            }
+        }
+        
+        /// <remarks/>
+        public Authentication AuthenticationValue {
+            get {
+                return this.authenticationValueField;
+            }
+            set {
+                this.authenticationValueField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public new string Url {
+            get {
+                return base.Url;
+            }
+            set {
+                if ((((this.IsLocalFileSystemWebService(base.Url) == true) 
+                            && (this.useDefaultCredentialsSetExplicitly == false)) 
+                            && (this.IsLocalFileSystemWebService(value) == false))) {
+                    base.UseDefaultCredentials = false;
+                }
+                base.Url = value;
+            }
+        }
+        
+        /// <remarks/>
+        public new bool UseDefaultCredentials {
+            get {
+                return base.UseDefaultCredentials;
+            }
+            set {
+                base.UseDefaultCredentials = value;
+                this.useDefaultCredentialsSetExplicitly = true;
+            }
+        }
+        
+        /// <remarks/>
+        public event VerifyPostalCodeCompletedEventHandler VerifyPostalCodeCompleted;
+        
+        /// <remarks/>
+        public event ValidateAddressAndAssignZoneCompletedEventHandler ValidateAddressAndAssignZoneCompleted;
+        
+        /// <remarks/>
+        public event ValidateAddressCompletedEventHandler ValidateAddressCompleted;
+        
+        /// <remarks/>
+        public event GetCityStateByPostalCodeCompletedEventHandler GetCityStateByPostalCodeCompleted;
+        
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://calvolor.com/webservices/VerifyPostalCode", RequestNamespace="http://calvolor.com/webservices/", ResponseNamespace="http://calvolor.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public object[] VerifyPostalCode(string postalCode, string country) {
+            object[] results = this.Invoke("VerifyPostalCode", new object[] {
+                        postalCode,
+                        country});
+            return ((object[])(results[0]));
+        }
+        
+        /// <remarks/>
+        public void VerifyPostalCodeAsync(string postalCode, string country) {
+            this.VerifyPostalCodeAsync(postalCode, country, null);
+        }
+        
+        /// <remarks/>
+        public void VerifyPostalCodeAsync(string postalCode, string country, object userState) {
+            if ((this.VerifyPostalCodeOperationCompleted == null)) {
+                this.VerifyPostalCodeOperationCompleted = new System.Threading.SendOrPostCallback(this.OnVerifyPostalCodeOperationCompleted);
+            }
+            this.InvokeAsync("VerifyPostalCode", new object[] {
+                        postalCode,
+                        country}, this.VerifyPostalCodeOperationCompleted, userState);
+        }
+        
+        private void OnVerifyPostalCodeOperationCompleted(object arg) {
+            if ((this.VerifyPostalCodeCompleted != null)) {
+                System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
+                this.VerifyPostalCodeCompleted(this, new VerifyPostalCodeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+            }
+        }
+        
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://calvolor.com/webservices/ValidateAddressAndAssignZone", RequestNamespace="http://calvolor.com/webservices/", ResponseNamespace="http://calvolor.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public AddressZoneAssignmentResult ValidateAddressAndAssignZone(string firmName, string addressLine1, string addressLine2, string city, string state, string postalCode, string country, bool zoneAssignmentOnly, bool upgradeToMostProbableMatch) {
+            object[] results = this.Invoke("ValidateAddressAndAssignZone", new object[] {
+                        firmName,
+                        addressLine1,
+                        addressLine2,
+                        city,
+                        state,
+                        postalCode,
+                        country,
+                        zoneAssignmentOnly,
+                        upgradeToMostProbableMatch});
+            return ((AddressZoneAssignmentResult)(results[0]));
+        }
+        
+        /// <remarks/>
+        public void ValidateAddressAndAssignZoneAsync(string firmName, string addressLine1, string addressLine2, string city, string state, string postalCode, string country, bool zoneAssignmentOnly, bool upgradeToMostProbableMatch) {
+            this.ValidateAddressAndAssignZoneAsync(firmName, addressLine1, addressLine2, city, state, postalCode, country, zoneAssignmentOnly, upgradeToMostProbableMatch, null);
+        }
+        
+        /// <remarks/>
+        public void ValidateAddressAndAssignZoneAsync(string firmName, string addressLine1, string addressLine2, string city, string state, string postalCode, string country, bool zoneAssignmentOnly, bool upgradeToMostProbableMatch, object userState) {
+            if ((this.ValidateAddressAndAssignZoneOperationCompleted == null)) {
+                this.ValidateAddressAndAssignZoneOperationCompleted = new System.Threading.SendOrPostCallback(this.OnValidateAddressAndAssignZoneOperationCompleted);
+            }
+            this.InvokeAsync("ValidateAddressAndAssignZone", new object[] {
+                        firmName,
+                        addressLine1,
+                        addressLine2,
+                        city,
+                        state,
+                        postalCode,
+                        country,
+                        zoneAssignmentOnly,
+                        upgradeToMostProbableMatch}, this.ValidateAddressAndAssignZoneOperationCompleted, userState);
+        }
+        
+        private void OnValidateAddressAndAssignZoneOperationCompleted(object arg) {
+            if ((this.ValidateAddressAndAssignZoneCompleted != null)) {
+                System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
+                this.ValidateAddressAndAssignZoneCompleted(this, new ValidateAddressAndAssignZoneCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+            }
+        }
+        
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://calvolor.com/webservices/ValidateAddress", RequestNamespace="http://calvolor.com/webservices/", ResponseNamespace="http://calvolor.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public AddressResult ValidateAddress(string firmName, string addressLine1, string addressLine2, string city, string state, string postalCode, string country, bool upgradeToMostProbableMatch) {
+            object[] results = this.Invoke("ValidateAddress", new object[] {
+                        firmName,
+                        addressLine1,
+                        addressLine2,
+                        city,
+                        state,
+                        postalCode,
+                        country,
+                        upgradeToMostProbableMatch});
+            return ((AddressResult)(results[0]));
+        }
+        
+        /// <remarks/>
+        public void ValidateAddressAsync(string firmName, string addressLine1, string addressLine2, string city, string state, string postalCode, string country, bool upgradeToMostProbableMatch) {
+            this.ValidateAddressAsync(firmName, addressLine1, addressLine2, city, state, postalCode, country, upgradeToMostProbableMatch, null);
+        }
+        
+        /// <remarks/>
+        public void ValidateAddressAsync(string firmName, string addressLine1, string addressLine2, string city, string state, string postalCode, string country, bool upgradeToMostProbableMatch, object userState) {
+            if ((this.ValidateAddressOperationCompleted == null)) {
+                this.ValidateAddressOperationCompleted = new System.Threading.SendOrPostCallback(this.OnValidateAddressOperationCompleted);
+            }
+            this.InvokeAsync("ValidateAddress", new object[] {
+                        firmName,
+                        addressLine1,
+                        addressLine2,
+                        city,
+                        state,
+                        postalCode,
+                        country,
+                        upgradeToMostProbableMatch}, this.ValidateAddressOperationCompleted, userState);
+        }
+        
+        private void OnValidateAddressOperationCompleted(object arg) {
+            if ((this.ValidateAddressCompleted != null)) {
+                System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
+                this.ValidateAddressCompleted(this, new ValidateAddressCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+            }
+        }
+        
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapHeaderAttribute("AuthenticationValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://calvolor.com/webservices/GetCityStateByPostalCode", RequestNamespace="http://calvolor.com/webservices/", ResponseNamespace="http://calvolor.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [return: System.Xml.Serialization.XmlArrayItemAttribute(IsNullable=false)]
+        public CityState[] GetCityStateByPostalCode(string postalCode, string country) {
+            object[] results = this.Invoke("GetCityStateByPostalCode", new object[] {
+                        postalCode,
+                        country});
+            return ((CityState[])(results[0]));
+        }
+        
+        /// <remarks/>
+        public void GetCityStateByPostalCodeAsync(string postalCode, string country) {
+            this.GetCityStateByPostalCodeAsync(postalCode, country, null);
+        }
+        
+        /// <remarks/>
+        public void GetCityStateByPostalCodeAsync(string postalCode, string country, object userState) {
+            if ((this.GetCityStateByPostalCodeOperationCompleted == null)) {
+                this.GetCityStateByPostalCodeOperationCompleted = new System.Threading.SendOrPostCallback(this.OnGetCityStateByPostalCodeOperationCompleted);
+            }
+            this.InvokeAsync("GetCityStateByPostalCode", new object[] {
+                        postalCode,
+                        country}, this.GetCityStateByPostalCodeOperationCompleted, userState);
+        }
+        
+        private void OnGetCityStateByPostalCodeOperationCompleted(object arg) {
+            if ((this.GetCityStateByPostalCodeCompleted != null)) {
+                System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
+                this.GetCityStateByPostalCodeCompleted(this, new GetCityStateByPostalCodeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+            }
+        }
+        
+        /// <remarks/>
+        public new void CancelAsync(object userState) {
+            base.CancelAsync(userState);
+        }
+        
+        private bool IsLocalFileSystemWebService(string url) {
+            if (((url == null) 
+                        || (url == string.Empty))) {
+                return false;
+            }
+            System.Uri wsUri = new System.Uri(url);
+            if (((wsUri.Port >= 1024) 
+                        && (string.Compare(wsUri.Host, "localHost", System.StringComparison.OrdinalIgnoreCase) == 0))) {
+                return true;
+            }
+            return false;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://calvolor.com/webservices/", IsNullable=false)]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://calvolor.com/webservices/")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.832")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class Authentication : System.Web.Services.Protocols.SoapHeader {
+        
+        private string usernameField;
+        
+        private string passwordField;
+        
+        private System.Xml.XmlAttribute[] anyAttrField;
+        
+        /// <remarks/>
+        public string Username {
+            get {
+                return this.usernameField;
+            }
+            set {
+                this.usernameField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string Password {
+            get {
+                return this.passwordField;
+            }
+            set {
+                this.passwordField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAnyAttributeAttribute()]
+        public System.Xml.XmlAttribute[] AnyAttr {
+            get {
+                return this.anyAttrField;
+            }
+            set {
+                this.anyAttrField = value;
+            }
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://calvolor.com/webservices/")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.832")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class CityState {
+        
+        private string cityNameField;
+        
+        private string stateNameField;
+        
+        private string postalCodeField;
+        
+        /// <remarks/>
+        public string CityName {
+            get {
+                return this.cityNameField;
+            }
+            set {
+                this.cityNameField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string StateName {
+            get {
+                return this.stateNameField;
+            }
+            set {
+                this.stateNameField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string PostalCode {
+            get {
+                return this.postalCodeField;
+            }
+            set {
+                this.postalCodeField = value;
+            }
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://calvolor.com/webservices/")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.832")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class AddressResult {
+        
+        private AddressMatchStatus matchStatusField;
+        
+        private int numberOfItemsField;
+        
+        private MatchedAddress[] addressMatchedField;
+        
+        /// <remarks/>
+        public AddressMatchStatus MatchStatus {
+            get {
+                return this.matchStatusField;
+            }
+            set {
+                this.matchStatusField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public int NumberOfItems {
+            get {
+                return this.numberOfItemsField;
+            }
+            set {
+                this.numberOfItemsField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlArrayItemAttribute(IsNullable=false)]
+        public MatchedAddress[] AddressMatched {
+            get {
+                return this.addressMatchedField;
+            }
+            set {
+                this.addressMatchedField = value;
+            }
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://calvolor.com/webservices/")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.832")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class MatchedAddress {
+        
+        private string firmNameField;
+        
+        private string addressLine1Field;
+        
+        private string addressLine2Field;
+        
+        private string cityField;
+        
+        private string stateField;
+        
+        private string postalCodeField;
+        
+        private string countryField;
+        
+        private string latitudeField;
+        
+        private string longitudeField;
+        
+        /// <remarks/>
+        public string FirmName {
+            get {
+                return this.firmNameField;
+            }
+            set {
+                this.firmNameField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string AddressLine1 {
+            get {
+                return this.addressLine1Field;
+            }
+            set {
+                this.addressLine1Field = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string AddressLine2 {
+            get {
+                return this.addressLine2Field;
+            }
+            set {
+                this.addressLine2Field = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string City {
+            get {
+                return this.cityField;
+            }
+            set {
+                this.cityField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string State {
+            get {
+                return this.stateField;
+            }
+            set {
+                this.stateField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string PostalCode {
+            get {
+                return this.postalCodeField;
+            }
+            set {
+                this.postalCodeField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string Country {
+            get {
+                return this.countryField;
+            }
+            set {
+                this.countryField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string Latitude {
+            get {
+                return this.latitudeField;
+            }
+            set {
+                this.latitudeField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string Longitude {
+            get {
+                return this.longitudeField;
+            }
+            set {
+                this.longitudeField = value;
+            }
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://calvolor.com/webservices/")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.832")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class MatchedAddressZoneAssignment {
+        
+        private MatchedAddress addressField;
+        
+        private MatchedDeliveryZones[] matchedDeliveryZoneField;
+        
+        private int numberOfItemsField;
+        
+        /// <remarks/>
+        public MatchedAddress Address {
+            get {
+                return this.addressField;
+            }
+            set {
+                this.addressField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlArrayItemAttribute(IsNullable=false)]
+        public MatchedDeliveryZones[] MatchedDeliveryZone {
+            get {
+                return this.matchedDeliveryZoneField;
+            }
+            set {
+                this.matchedDeliveryZoneField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public int NumberOfItems {
+            get {
+                return this.numberOfItemsField;
+            }
+            set {
+                this.numberOfItemsField = value;
+            }
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://calvolor.com/webservices/")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.832")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class MatchedDeliveryZones {
+        
+        private int zoneIDField;
+        
+        private string zoneCodeField;
+        
+        private string zonePostalCodeField;
+        
+        /// <remarks/>
+        public int ZoneID {
+            get {
+                return this.zoneIDField;
+            }
+            set {
+                this.zoneIDField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string ZoneCode {
+            get {
+                return this.zoneCodeField;
+            }
+            set {
+                this.zoneCodeField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string ZonePostalCode {
+            get {
+                return this.zonePostalCodeField;
+            }
+            set {
+                this.zonePostalCodeField = value;
+            }
+        }
+    }
+}

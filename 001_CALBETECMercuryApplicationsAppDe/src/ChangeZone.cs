@@ -7,7 +7,7 @@ using System.Xml.XPath;
 
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
 using CALBETEC.Mercury.DataProxy;
-using Common = CALBETEC.Mercury.Common;
+using CALBETEC.Mercury.Common;
 using Security = CALBETEC.Mercury.Common.Security;
 
 namespace CALBETEC.Mercury.Applications.AppDelivery
@@ -210,12 +210,12 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                         // while the loop enumerates it; a row in Added state would be removed from
                         // Rows outright.
                         row.Delete();
-                        Common.Log.Write(Common.LogLevel.DEBUG, "ChangeZone.cs: Removing pool delivery zone.");
+                        Common.Log.Write(LogLevel.DEBUG, "ChangeZone.cs: Removing pool delivery zone.");
                     }
                 }
 
                 // add the zones to the combobox
-                Common.Log.Write(Common.LogLevel.DEBUG, "ChangeZone.cs: Populating combobox with the zones.");
+                Common.Log.Write(LogLevel.DEBUG, "ChangeZone.cs: Populating combobox with the zones.");
                 // The combobox binds through the table's default view, which leaves out rows
                 // flagged as deleted, so the removed zones do not appear.
                 cmbZone.DataSource = zoneDataSet.DeliveryZoneLoad;
@@ -225,7 +225,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             catch ( Exception ex ) 
             {
                 string message = Common.GetErrorDescription(ClientUIError.UIUnknown);
-                Common.Log.Write(Common.LogLevel.ERROR, message, ex);
+                Common.Log.Write(LogLevel.ERROR, message, ex);
                 // This is false when PopulateZones was reached through Invoke, so the box is shown
                 // directly.
                 if (this.InvokeRequired)
@@ -263,7 +263,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 else
                 {
                     string message = Common.GetErrorDescription(ClientUIError.CreateZoneErrorLoadZones);
-                    Common.Log.Write(Common.LogLevel.ERROR, message);
+                    Common.Log.Write(LogLevel.ERROR, message);
                     if (this.InvokeRequired)
                     {
                         DelegateMessageBox myDelegate = new DelegateMessageBox(Common.DisplayMessageBox);
@@ -273,10 +273,10 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                         Common.DisplayMessageBox(this, message, this.Text);
                 }
             }
-            catch (Common.MercuryException mex) 
+            catch (MercuryException mex) 
             {
                 string message = Common.GetErrorDescription(ClientUIError.CreateZoneErrorLoadZones);
-                Common.Log.Write(Common.LogLevel.ERROR, message, mex);
+                Common.Log.Write(LogLevel.ERROR, message, mex);
                 if (this.InvokeRequired)
                 {
                     DelegateMessageBox myDelegate = new DelegateMessageBox(Common.DisplayMessageBox);
@@ -288,7 +288,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             catch ( Exception ex ) 
             {
                 string message = Common.GetErrorDescription(ClientUIError.UIUnknown);
-                Common.Log.Write(Common.LogLevel.ERROR, message, ex);
+                Common.Log.Write(LogLevel.ERROR, message, ex);
                 if (this.InvokeRequired)
                 {
                     DelegateMessageBox myDelegate = new DelegateMessageBox(Common.DisplayMessageBox);
@@ -308,7 +308,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
         {
             try
             {
-                Common.Log.Write(Common.LogLevel.DEBUG, "Updating order data");
+                Common.Log.Write(LogLevel.DEBUG, "Updating order data");
 
                 // modify order data
                 DataRow[] rows = _orderData.DeliveryOrderLoad.Select("USER_REFERENCE = '" + txtInvoiceNo.Text.Trim().Replace("'", "''") + "'");
@@ -329,7 +329,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             }
             catch (Exception ex) 
             {
-                Common.Log.Write(Common.LogLevel.ERROR, ex);
+                Common.Log.Write(LogLevel.ERROR, ex);
             }
         }
 
@@ -353,7 +353,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     if (orderDataSet.HasErrors)
                     {
                         string message = Common.GetErrorDescription(ClientUIError.ChangeZoneErrorUpdatingZone);
-                        Common.Log.Write(Common.LogLevel.ERROR, "ChangeZone.cs: Error changing zone.");
+                        Common.Log.Write(LogLevel.ERROR, "ChangeZone.cs: Error changing zone.");
                         if (this.InvokeRequired)
                         {
                             DelegateMessageBox myDelegate = new DelegateMessageBox(Common.DisplayMessageBox);
@@ -380,7 +380,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 {
                     string message = Common.GetErrorDescription(ClientUIError.UIDataUpdated);
                     
-                    Common.Log.Write(Common.LogLevel.ERROR,"TruckReturn.cs: Error saving since data in the database has already been updated.");
+                    Common.Log.Write(LogLevel.ERROR,"TruckReturn.cs: Error saving since data in the database has already been updated.");
                     DialogResult response;
                     if (this.InvokeRequired)
                     {
@@ -398,7 +398,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     // if they say overwrite database record
                     if (response == DialogResult.Yes)
                     {
-                        Common.Log.Write(Common.LogLevel.ERROR, "ChangeZone.cs: Overwriting order data in the database.");
+                        Common.Log.Write(LogLevel.ERROR, "ChangeZone.cs: Overwriting order data in the database.");
 
                         // send sql datarow update to the database.
                         new DeliveryWorker().UpdateOrderData(_orderData, true, new AsynchronousCallback(UpdateOrderCallback));
@@ -406,10 +406,10 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 }
 
             }
-            catch (Common.MercuryException mex) 
+            catch (MercuryException mex) 
             {
                 string message = Common.GetErrorDescription(ClientUIError.DeliverySnapshotErrorLoadZoneSummary);
-                Common.Log.Write(Common.LogLevel.ERROR, message, mex);
+                Common.Log.Write(LogLevel.ERROR, message, mex);
                 if (this.InvokeRequired)
                 {
                     DelegateMessageBox myDelegate = new DelegateMessageBox(Common.DisplayMessageBox);
@@ -421,7 +421,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             catch ( Exception ex ) 
             {
                 string message = Common.GetErrorDescription(ClientUIError.UIUnknown);
-                Common.Log.Write(Common.LogLevel.ERROR, message, ex);
+                Common.Log.Write(LogLevel.ERROR, message, ex);
                 if (this.InvokeRequired)
                 {
                     DelegateMessageBox myDelegate = new DelegateMessageBox(Common.DisplayMessageBox);

@@ -119,27 +119,27 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     {
                         // A failed call is thrown here so that it reaches the MercuryException
                         // handler below, which logs it and shows the print-manifest error text.
-                        throw new MercuryException(CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadItemData));
+                        throw new MercuryException(Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadItemData));
                     }
                 }
             }
             catch (MercuryException ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorPrintManifest);
+                string strMessage = Common.GetErrorDescription(ClientUIError.CreateRouteErrorPrintManifest);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
                 if (InvokeRequired)
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                 else
                     Common.DisplayMessageBox(this, strMessage, this.Text);
             }
             catch (Exception ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.UIUnknown);
+                string strMessage = Common.GetErrorDescription(ClientUIError.UIUnknown);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
 
                 //decide if we should call invoke
                 if (InvokeRequired)
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                 else
                     Common.DisplayMessageBox(this, strMessage, this.Text);
 
@@ -163,7 +163,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 Common.Log.Write(LogLevel.Debug, "CreateRoutesUI: Calling the PrintRouteManifest method in the RouteHelper...");
                 try
                 {
-                    _routeTabHelper.PrintRouteManifest(selectedRoute, _deliveryDate, _storeName, orderItems, CALBETEC.Mercury.Applications.AppDelivery.CALBETECDrop.Common.Configuration.PrintDeliveryBarCodeManifest);
+                    _routeTabHelper.PrintRouteManifest(selectedRoute, _deliveryDate, _storeName, orderItems, Common.Configuration.PrintDeliveryBarCodeManifest);
                 }
                 catch (MercuryException ex)
                 {
@@ -173,7 +173,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 }
                 catch (Exception ex) //unknown error
                 {
-                    string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.UIUnknown);
+                    string strMessage = Common.GetErrorDescription(ClientUIError.UIUnknown);
                     Common.Log.Write(LogLevel.Error, strMessage, ex);
                     Common.DisplayMessageBox(this, strMessage, this.Text);
 
@@ -199,19 +199,19 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     }
                     else
                     {
-                        throw new MercuryException(CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute));
+                        throw new MercuryException(Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute));
                     }
                 }
             }
             catch (MercuryException ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute);
+                string strMessage = Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
                 // Every error path must re-enable the controls. A successful reply re-enables them
                 // instead in MergeSavedData's finally block.
                 if (InvokeRequired)
                 {
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                     this.Invoke(new EnableControlsDelegate(EnableControls), new object[] { true });
                 }
                 else
@@ -222,13 +222,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             }
             catch (Exception ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.UIUnknown);
+                string strMessage = Common.GetErrorDescription(ClientUIError.UIUnknown);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
 
                 //decide if we should call invoke
                 if (InvokeRequired)
                 {
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                     this.Invoke(new EnableControlsDelegate(EnableControls), new object[] { true });
                 }
                 else
@@ -290,7 +290,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 //check if some error has occurred.
                 if (!displayError)
                 {
-                    Common.DisplayMessageBox(this, CALBETECDrop.Common.GetMessageDescription(ClientUIMessage.CreateRouteMsgRouteSaved), this.Text);
+                    Common.DisplayMessageBox(this, Common.GetMessageDescription(ClientUIMessage.CreateRouteMsgRouteSaved), this.Text);
                     // The save flags are set only when there are no errors. userClickSaveBtn is
                     // set only while CaleeRoutingProgress is true.
                     if (!_isRouteCreated)
@@ -304,20 +304,20 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 }
                 else
                 {
-                    string errorMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute);
+                    string errorMessage = Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute);
                     Common.Log.Write(LogLevel.Error, errorMessage);
                     Common.DisplayMessageBox(this, errorMessage + "\n" + strMessage, this.Text);
                 }
             }
             catch (MercuryException ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute);
+                string strMessage = Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
                 Common.DisplayMessageBox(this, strMessage, this.Text);
             }
             catch (Exception ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.UIUnknown);
+                string strMessage = Common.GetErrorDescription(ClientUIError.UIUnknown);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
                 Common.DisplayMessageBox(this, strMessage, this.Text);
             }
@@ -347,17 +347,17 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     }
                     else
                     {
-                        throw new MercuryException(CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute));
+                        throw new MercuryException(Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute));
                     }
                 }
             }
             catch (MercuryException ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute);
+                string strMessage = Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
                 if (InvokeRequired)
                 {
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                     this.Invoke(new EnableControlsDelegate(EnableControls), new object[] { true });
                 }
                 else
@@ -368,13 +368,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             }
             catch (Exception ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.UIUnknown);
+                string strMessage = Common.GetErrorDescription(ClientUIError.UIUnknown);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
 
                 //decide if we should call invoke
                 if (InvokeRequired)
                 {
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                     this.Invoke(new EnableControlsDelegate(EnableControls), new object[] { true });
                 }
                 else
@@ -466,20 +466,20 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 }
                 else
                 {
-                    string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute);
+                    string strMessage = Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute);
                     Common.Log.Write(LogLevel.Error, strMessage);
                     Common.DisplayMessageBox(this, strMessage, this.Text);
                 }
             }
             catch (MercuryException ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute);
+                string strMessage = Common.GetErrorDescription(ClientUIError.CreateRouteErrorSaveRoute);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
                 Common.DisplayMessageBox(this, strMessage, this.Text);
             }
             catch (Exception ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.UIUnknown);
+                string strMessage = Common.GetErrorDescription(ClientUIError.UIUnknown);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
                 Common.DisplayMessageBox(this, strMessage, this.Text);
             }
@@ -504,7 +504,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     // The ROUTE_ID is read through text so the parse does not depend on the
                     // column's type.
                     int iRouteID = int.Parse(row["ROUTE_ID"].ToString());
-                    if (CALBETECDrop.Common.Configuration.GPSDeviceLicensed)
+                    if (Common.Configuration.GPSDeviceLicensed)
                     {
                         if (currentRoute != null && currentRoute.ROUTE_ID == iRouteID)
                             _routeTabHelper.BuildGPX(iRouteID, newRouteStopDims);
@@ -558,19 +558,19 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     }
                     else
                     {
-                        throw new MercuryException(CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadOrder));
+                        throw new MercuryException(Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadOrder));
                     }
                 }
             }
             catch (MercuryException ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadOrder);
+                string strMessage = Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadOrder);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
 
                 //decide if we should call invoke
                 if (InvokeRequired)
                 {
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                     this.Invoke(new EnableControlsDelegate(EnableControls), new object[] { true });
                 }
                 else
@@ -581,13 +581,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             }
             catch (Exception ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.UIUnknown);
+                string strMessage = Common.GetErrorDescription(ClientUIError.UIUnknown);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
 
                 //decide if we should call invoke
                 if (InvokeRequired)
                 {
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                     this.Invoke(new EnableControlsDelegate(EnableControls), new object[] { true });
                 }
                 else
@@ -616,20 +616,20 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     }
                     else
                     {
-                        string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadZonesMIF);
+                        string strMessage = Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadZonesMIF);
                         throw new MercuryException(strMessage);
                     }
                 }
             }
             catch (MercuryException ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadZonesMIF);
+                string strMessage = Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadZonesMIF);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
 
                 //decide if we should call invoke
                 if (InvokeRequired)
                 {
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                     this.Invoke(new EnableControlsDelegate(EnableControls), new object[] { true });
                 }
                 else
@@ -640,13 +640,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             }
             catch (Exception ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.UIUnknown);
+                string strMessage = Common.GetErrorDescription(ClientUIError.UIUnknown);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
 
                 //decide if we should call invoke
                 if (InvokeRequired)
                 {
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                     this.Invoke(new EnableControlsDelegate(EnableControls), new object[] { true });
                 }
                 else
@@ -675,20 +675,20 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     }
                     else
                     {
-                        string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadRoute);
+                        string strMessage = Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadRoute);
                         throw new MercuryException(strMessage);
                     }
                 }
             }
             catch (MercuryException ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadRoute);
+                string strMessage = Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadRoute);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
 
                 //decide if we should call invoke
                 if (InvokeRequired)
                 {
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                     this.Invoke(new EnableControlsDelegate(EnableControls), new object[] { true });
                 }
                 else
@@ -699,13 +699,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             }
             catch (Exception ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.UIUnknown);
+                string strMessage = Common.GetErrorDescription(ClientUIError.UIUnknown);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
 
                 //decide if we should call invoke
                 if (InvokeRequired)
                 {
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                     this.Invoke(new EnableControlsDelegate(EnableControls), new object[] { true });
                 }
                 else
@@ -734,19 +734,19 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     }
                     else
                     {
-                        throw new MercuryException(CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadOrder));
+                        throw new MercuryException(Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadOrder));
                     }
                 }
             }
             catch (MercuryException ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadOrder);
+                string strMessage = Common.GetErrorDescription(ClientUIError.CreateRouteErrorLoadOrder);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
 
                 //decide if we should call invoke
                 if (InvokeRequired)
                 {
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                 }
                 else
                 {
@@ -755,13 +755,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             }
             catch (Exception ex)
             {
-                string strMessage = CALBETECDrop.Common.GetErrorDescription(ClientUIError.UIUnknown);
+                string strMessage = Common.GetErrorDescription(ClientUIError.UIUnknown);
                 Common.Log.Write(LogLevel.Error, strMessage, ex);
 
                 //decide if we should call invoke
                 if (InvokeRequired)
                 {
-                    this.Invoke(new DelegateMessageBox(CALBETECDrop.Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
+                    this.Invoke(new DelegateMessageBox(Common.DisplayMessageBox), new object[] { this, strMessage, this.Text });
                 }
                 else
                 {

@@ -82,60 +82,60 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			// keyword, so F1 opens the file without a specific page.
 			switch(deliveryDialog)
 			{
-				case DeliveryHelpIds.DeliveryMainForm: 
+				case DeliveryHelpIds.DeliverySnapShot: 
 					helpProvider1.SetHelpKeyword(cont, "delivery_snapshot.htm");
 					break;
 				case DeliveryHelpIds.CreateRoutes:
 					helpProvider1.SetHelpKeyword(cont, "create_routes.htm");
 					break;
-				case DeliveryHelpIds.CreateZones:
+				case DeliveryHelpIds.CreateZone:
 					helpProvider1.SetHelpKeyword(cont, "create_zone.htm");
 					break;
 				case DeliveryHelpIds.FollowUpDelivery:
 					helpProvider1.SetHelpKeyword(cont, "follow_up_delivery.htm");
 					break;
-				case DeliveryHelpIds.ModifyZone:
+				case DeliveryHelpIds.AddZone:
 					helpProvider1.SetHelpKeyword(cont, "add_zone.htm");
 					break;
-				case DeliveryHelpIds.ModifyManifest:
+				case DeliveryHelpIds.AddOrder:
 					helpProvider1.SetHelpKeyword(cont, "add_order.htm");
 					break;
-				case DeliveryHelpIds.ReportsDialog:
+				case DeliveryHelpIds.Reports:
 					helpProvider1.SetHelpKeyword(cont, "reports.htm");
 					break;
 				case DeliveryHelpIds.SelectRoutes:
 					helpProvider1.SetHelpKeyword(cont, "select_routes.htm");
 					break;
-				case DeliveryHelpIds.OpenSavedRoutesDialog:
+				case DeliveryHelpIds.SelectSavedRoutes:
 					helpProvider1.SetHelpKeyword(cont, "select_saved_routes.htm");
 					break;
 				case DeliveryHelpIds.TruckReturn:
 					helpProvider1.SetHelpKeyword(cont, "truck_return.htm");
 					break;
-				case DeliveryHelpIds.LoadOutOfTownTruck:
+				case DeliveryHelpIds.TruckReturnDetails:
 					helpProvider1.SetHelpKeyword(cont, "truck_return_details.htm");
 					break;
-				case DeliveryHelpIds.OptimizeRouteOptionsDialog:
+				case DeliveryHelpIds.OptimizeRoute:
 					helpProvider1.SetHelpKeyword(cont, "optimize_route_options.htm");
 					break;
-				case DeliveryHelpIds.RoutingProgressDialog:
+				case DeliveryHelpIds.RoutingProgress:
 					helpProvider1.SetHelpKeyword(cont, "routing_progress.htm");
 					break;
-				case DeliveryHelpIds.RenameRouteNameDialog:
+				case DeliveryHelpIds.RenameRoute:
 					// Topic names are passed as written, including their capitals, so they must
 					// match the page names inside the help file.
 					helpProvider1.SetHelpKeyword(cont, "Rename_route.htm");
 					break;
-				case DeliveryHelpIds.SelectOriginDialog:
+				case DeliveryHelpIds.RouteOrigin:
 					helpProvider1.SetHelpKeyword(cont, "Route_origin.htm");
 					break;
-                case DeliveryHelpIds.ModifyOrdersDialog:
+                case DeliveryHelpIds.OrderDetails:
                     helpProvider1.SetHelpKeyword(cont, "order_details.htm");
                     break;
-                case DeliveryHelpIds.RedeliveryDialog:
+                case DeliveryHelpIds.Redelivery:
                     helpProvider1.SetHelpKeyword(cont, "redelivery.htm");
                     break;
-                case DeliveryHelpIds.CompleteRouteDialog:
+                case DeliveryHelpIds.CompleteRoute:
                     helpProvider1.SetHelpKeyword(cont, "complete_route.htm");
                     break;
 			}

@@ -312,11 +312,11 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				// Set optimization option
 				if (route.Waypoints.Count != 0) 
 				{
-					if (option == (int)GlobalApplicationHelper.OptimizationType.SHORTEST_ROUTE) 
+					if (option == (int)OptimizationType.Distance) 
 					{
 						optimizationOption = 0;// Fastest(Shortest) Route
 					} 
-					else if (option == (int)GlobalApplicationHelper.OptimizationType.SHORTEST_TIME_DRIVING) 
+					else if (option == (int)OptimizationType.Time) 
 					{
 						optimizationOption = GeoSegmentPreferences.geoSegmentShortest;
 					}
@@ -604,11 +604,11 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 _axMapPoint.SuspendLayout();
-                if (optimizationType == (int)GlobalApplicationHelper.OptimizationType.SHORTEST_ROUTE) 
+                if (optimizationType == (int)OptimizationType.Distance) 
                 {
                     optimizationOption = 0;// Fastest(Shortest) Route
                 } 
-                else if (optimizationType == (int)GlobalApplicationHelper.OptimizationType.SHORTEST_TIME_DRIVING) 
+                else if (optimizationType == (int)OptimizationType.Time) 
                 {
                     optimizationOption = GeoSegmentPreferences.geoSegmentShortest;
                 }
@@ -762,11 +762,11 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                                 pushpinAddr.Symbol = Convert.ToInt16(_pushpinList[(int)PushpinIcons.Routed]);
                             }
                         }
-                        if (optimizationType == (int)GlobalApplicationHelper.OptimizationType.SHORTEST_ROUTE) 
+                        if (optimizationType == (int)OptimizationType.Distance) 
                         {
                             optimizationOption = 0;// Fastest(Shortest) Route
                         } 
-                        else if (optimizationType == (int)GlobalApplicationHelper.OptimizationType.SHORTEST_TIME_DRIVING) 
+                        else if (optimizationType == (int)OptimizationType.Time) 
                         {
                             optimizationOption = GeoSegmentPreferences.geoSegmentShortest;
                         }
@@ -983,11 +983,11 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			try
 			{
                 _axMapPoint.SuspendLayout();
-				if (optimizationType == (int)GlobalApplicationHelper.OptimizationType.SHORTEST_ROUTE) 
+				if (optimizationType == (int)OptimizationType.Distance) 
 				{
 					optimizationOption = 0;// Fastest(Shortest) Route
 				} 
-				else if (optimizationType == (int)GlobalApplicationHelper.OptimizationType.SHORTEST_TIME_DRIVING) 
+				else if (optimizationType == (int)OptimizationType.Time) 
 				{
 					optimizationOption = GeoSegmentPreferences.geoSegmentShortest;
 				}
@@ -1755,17 +1755,17 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			{
 				if (point.Name == stopToMove)
 				{
-					if (Operation == (int)GlobalApplicationHelper.RouteStopOperation.UP)
+					if (Operation == (int)RouteStopReordering.MoveUp)
 					{
 						point.Reorder(GeoOrderCmd.geoMoveUp);
 						break;
 					}
-					else if (Operation == (int)GlobalApplicationHelper.RouteStopOperation.DOWN)
+					else if (Operation == (int)RouteStopReordering.MoveDown)
 					{
 						point.Reorder(GeoOrderCmd.geoMoveDown);
 						break;
 					}
-					else if (Operation == (int)GlobalApplicationHelper.RouteStopOperation.DELETE)
+					else if (Operation == (int)RouteStopReordering.Delete)
 					{
 						point.Delete();
 						break;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Xml.XPath;
 
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
-using CALBETEC.Mercury.DataProxy;
 using CALBETEC.Mercury.Common;
 using Security = CALBETEC.Mercury.Common.Security;
 

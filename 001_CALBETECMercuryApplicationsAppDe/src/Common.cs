@@ -3,7 +3,6 @@ using System.Resources;
 using System.Windows.Forms;
 using System.Reflection;
 using CALBETEC.Mercury.Common;
-using CALBETEC.Mercury.Common.WsFramework;
 using CALBETEC.Mercury.Applications.AppDelivery.AddressWebAPI;
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
 

@@ -542,6 +542,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
     /// </summary>
     internal enum ClientComponentError
     {
+        // No error: the workers report a successful call with 0
+        Success = 0,
         // Map components
         MapErrorShapeLoad = 100,
         /// <summary>

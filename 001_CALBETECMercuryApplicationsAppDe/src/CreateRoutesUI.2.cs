@@ -9,12 +9,7 @@ using AxMapPoint;
 using MapPoint;
 using XCtrls;
 
-using CALBETEC.Mercury.Business;
 using CALBETEC.Mercury.Common;
-using CALBETEC.Mercury.ServiceAccess;
-using CALBETEC.Mercury.UserInterface;
-using CALBETEC.Mercury.Security;
-using CALBETEC.Mercury.ExceptionHandling;
 
 namespace CALBETEC.Mercury.Applications.AppDelivery
 {

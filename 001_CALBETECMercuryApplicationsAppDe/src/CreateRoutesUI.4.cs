@@ -8,7 +8,6 @@ using System.Web.Services.Protocols;
 using System.ComponentModel;
 
 using CALBETEC.Mercury.Common;
-using CALBETEC.Mercury.Common.Interface;
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
 
 using MapPoint;

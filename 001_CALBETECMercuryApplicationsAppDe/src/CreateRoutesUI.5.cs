@@ -3,12 +3,9 @@ using System.Data;
 using System.Windows.Forms;
 using System.Web.Services.Protocols;
 using System.Resources;
-using CALBETEC.Mercury.Common.Controls;
-using CALBETEC.Mercury.Common.Controls.C1FlexGrid;
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
 using System.Collections;
 using C1.Win.C1FlexGrid;
-using CALBETEC.Mercury.Security;
 using CALBETEC.Mercury.Common;
 using System.Diagnostics;
 

@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using System.Collections;
 using System.Data;
 using CALBETEC.Mercury.Common;
-using CALBETEC.Mercury.Applications.AppDelivery.DatatypeMappingWS;
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
-using MapPointLib;
 using System.Text;
 namespace CALBETEC.Mercury.Applications.AppDelivery
 {

@@ -3,12 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Xsl;
-using CALBETEC.Mercury.Business;
-using CALBETEC.Security.Cryptography;
-using CALBETEC.Security.Utilities;
 using CALBETEC.Mercury.Common;
-using CALBETEC.Mercury.Common.MercuryAppInterface;
-using CALBETEC.Mercury.Utilities.Exceptions;
 
 
 namespace CALBETEC.Mercury.Applications.AppDelivery

@@ -16,9 +16,7 @@ using System.Threading;
 
 using C1.Win.C1FlexGrid;
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
-using CALBETEC.Mercury.BusinessServices;
 using CALBETEC.Mercury.Common;
-using CALBETEC.Mercury.Common.WsFramework;
 
 #endregion
 namespace CALBETEC.Mercury.Applications.AppDelivery

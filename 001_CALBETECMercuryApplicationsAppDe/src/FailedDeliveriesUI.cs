@@ -6,8 +6,6 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
-using CALBETEC.Mercury.Applications.AppDelivery.Driver;
-using CALBETEC.Mercury.Applications.AppDelivery.BusinessWrapper;
 using CALBETEC.Mercury.Common;
 
 namespace CALBETEC.Mercury.Applications.AppDelivery

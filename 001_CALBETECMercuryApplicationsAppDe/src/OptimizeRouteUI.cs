@@ -2,13 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CALBETEC.Mercury.Client;
-using CALBETEC.Mercury.Client.DataEntry;
-using CALBETEC.Mercury.BusinessServices.LogEvent;
 using CALBETEC.Mercury.Common;
-using CALBETEC.Mercury.BusinessObjects;
-using CALBETEC.Mercury.ExceptionHandling;
-using CALBETEC.Mercury.Applications.AppDeliveryUI;
 
 
 

@@ -4,9 +4,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using CALBETEC.Mercury.Common;
-using CALBETEC.Mercury.Common.UI;
-using CALBETEC.Mercury.Factory;
-using CALBETEC.Mercury.BusinessService;
 
 namespace CALBETEC.Mercury.Applications.AppDelivery 
 {

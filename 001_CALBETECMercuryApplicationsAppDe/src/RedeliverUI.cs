@@ -8,8 +8,6 @@ using System.Xml.XPath;
 using System.Web.Services.Protocols;
 using System.Resources;
 using CALBETEC.Mercury.Common;
-using CALBETEC.Mercury.Common.Controls;
-using CALBETEC.Mercury.Security;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1FlexGrid.Util;
 

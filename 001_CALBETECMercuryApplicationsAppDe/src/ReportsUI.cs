@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CALBETEC.Mercury.Business.Response;
 using CALBETEC.Mercury.Common;
 
 namespace CALBETEC.Mercury.Applications.AppDelivery

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 using CALBETEC.Mercury.Common;
-using CALBETEC.Mercury.Language;
 
 namespace CALBETEC.Mercury.Applications.AppDelivery
 {

@@ -10,7 +10,6 @@ using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
 
 using C1.Win.C1FlexGrid;
 
-using Common = Applications.AppCommon.Common;
 
 namespace CALBETEC.Mercury.Applications.AppDelivery
 {

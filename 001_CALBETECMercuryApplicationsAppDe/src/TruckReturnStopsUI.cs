@@ -4,10 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Text;
-using CALBETEC.Mercury.Business;
 using CALBETEC.Mercury.Common;
-using CALBETEC.Mercury.Utilities;
-using DC=CALBETEC.Mercury.DataCache;
 using F1=XCtrls;
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
 

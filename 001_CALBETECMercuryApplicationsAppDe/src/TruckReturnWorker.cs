@@ -1,9 +1,6 @@
 using System;
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
-using CALBETEC.Mercury.Applications.AppDelivery.PersistentObjects;
 using CALBETEC.Mercury.Common;
-using CALBETEC.Mercury.Common.Persistent;
-using CALBETEC.Mercury.Security;
 
 namespace CALBETEC.Mercury.Applications.AppDelivery
 {

@@ -2513,7 +2513,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     if (success)
                     {
                         // Set the received dataset to local.
-                        DataSet aDataSet = (DataSet)data[0];
+                        System.Data.DataSet aDataSet = (System.Data.DataSet)data[0];
                         // The first table must hold the ID and DESCRIPTION columns that
                         // PopulateDeliveryTaxCode binds.
                         _dtTaxCodeList = aDataSet.Tables[0];

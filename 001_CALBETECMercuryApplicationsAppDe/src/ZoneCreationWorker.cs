@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
-using CALBETEC.Mercury.Applications.AppDelivery.PersistentObjects;
 using CALBETEC.Mercury.Common;
-using CALBETEC.Mercury.Common.Persistent;
-using CALBETEC.Mercury.Security;
 
 namespace CALBETEC.Mercury.Applications.AppDelivery
 {

@@ -9,7 +9,6 @@ using System.Web.Services.Protocols;
 using System.Resources;
 using CALBETEC.Mercury.Common;
 using C1.Win.C1FlexGrid;
-using C1.Win.C1FlexGrid.Util;
 
 namespace CALBETEC.Mercury.Applications.AppDelivery
 {

@@ -3631,8 +3631,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 }
                 else
                 {
-                    error = (isPoolAddress ? ClientUIError.CreateZonePoolAddressVerificationFailed :
-                        ClientUIError.CreateZoneAddressVerificationFailed);
+                    error = (isPoolAddress ? ClientUIError.CreateZoneErrorPoolAddressVerificationFailedMsg :
+                        ClientUIError.CreateZoneErrorAddressVerificationFailedMsg);
                 }
                 string message = Common.GetErrorDescription(error);
 

@@ -58,6 +58,31 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 		}
 
 		/// <summary>
+		/// Opens the dialog over the route being edited. Each order entered is added to the route of
+		/// the selected tab of tabRoute through routeTabHelper, to the order tree through treeHelper
+		/// and to selectedOrders, and is drawn through mapHelper. The address text that mapHelper
+		/// reports while placing the pushpins is also appended to invoiceList.
+		/// </summary>
+		internal AddOrderUI(IMapViewHelper mapHelper, RouteHelper routeTabHelper, TabControl tabRoute, TreeViewHelper treeHelper, OrderDataset selectedOrders, int storeID, DateTime delivDate, StringBuilder invoiceList)
+		{
+			// Required for Windows Form Designer support
+			InitializeComponent();
+
+			_mapHelper = mapHelper;
+			_routeTabHelper = routeTabHelper;
+			_tabRoute = tabRoute;
+			_treeHelper = treeHelper;
+			_selectedOrders = selectedOrders;
+			_storeID = storeID;
+			_delivDate = delivDate;
+			_invoiceList = invoiceList;
+			_ordersAdded = String.Empty;
+
+			_routeWorker = new RoutingWorker();
+			_zoneWorker = new ZoneCreationWorker();
+		}
+
+		/// <summary>
 		/// Required method for Designer support - do not modify
 		/// the contents of this method with the code editor.
 		/// </summary>
@@ -461,7 +486,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 					return;
 				}
 
-				if(((OrderDataset.DeliveryOrderLoadRow)orders.DeliveryOrderLoad.Rows[0]).DELIVERED_IND == (int)Common.IndicatorType.Yes)
+				if(((OrderDataset.DeliveryOrderLoadRow)orders.DeliveryOrderLoad.Rows[0]).DELIVERED_IND == (int)DeliveryStatus.Delivered)
 				{
 					Common.DisplayMessageBox(this, Common.GetMessageDescription(ClientUIMessage.OrderAlreadyDelivered), this.Text);
 					txtOrderNumber.Focus();
@@ -751,15 +776,15 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 		private bool IsAddedToRoute(string orderID)
 		{
 			// Only the first matching row is checked. An order counts as routed unless its status
-			// is Now, Delivered or Retrieve, and an order not found counts as not routed.
+			// is NotRouted, OnTruck or ReRouted, and an order not found counts as not routed.
 			DataRow[] lstOrders = _selectedOrders.DeliveryOrderLoad.Select("USER_REFERENCE = '" + EscapeFilterValue(orderID) + "'");
 			OrderDataset.DeliveryOrderLoadRow row = null;
 			if(lstOrders.Length > 0)
 			{
 				row = (OrderDataset.DeliveryOrderLoadRow)lstOrders[0];
-				if(row.ROUTE_STATUS_ID != (int)Common.DeliveryRouteStatusType.Now &&
-					row.ROUTE_STATUS_ID != (int)Common.DeliveryRouteStatusType.Delivered &&
-					row.ROUTE_STATUS_ID != (int)Common.DeliveryRouteStatusType.Retrieve)
+				if(row.ROUTE_STATUS_ID != (int)RouteStatus.NotRouted &&
+					row.ROUTE_STATUS_ID != (int)RouteStatus.OnTruck &&
+					row.ROUTE_STATUS_ID != (int)RouteStatus.ReRouted)
 						return true;
 				else
 					return false;
@@ -903,7 +928,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 		{
 			try
 			{
-				int iOptimizationTypeID = ((int)Common.RouteMapGroupType.Quickest);
+				int iOptimizationTypeID = ((int)OptimizationType.Time);
 				// Tag holds the route ID as text. An empty Tag, a missing route row or a null
 				// optimization type all give Quickest. A null or non-numeric Tag throws and is
 				// caught, which also gives Quickest.
@@ -923,7 +948,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			catch (System.Exception ex)
 			{
 				Common.Log.Write(LogLevel.ERROR, "Error obtaining optimization type for the route, therefore returning as quickest time", ex);
-				return ((int)Common.RouteMapGroupType.Quickest);
+				return ((int)OptimizationType.Time);
 			}
 		}
 		/// <summary>

@@ -445,6 +445,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			// 
 			this._timer.Enabled = true;
 			this._timer.Interval = TIMER_INTERVAL;
+			this._timer.Tick += new System.EventHandler(this.Refresh_Timer);
 			// 
 			// RouteProgressUI
 			// 
@@ -1670,6 +1671,53 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
         private void trvOrders_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
         {
             ZoomOrder(e.Node);
+        }
+
+        /// <summary>
+        /// Selecting an order's pushpin on the map selects that order in the tree. A pushpin's
+        /// name starts with the order's USER_REFERENCE and " | " (MapViewHelper.InsertPushpin),
+        /// and the order nodes under each zone node hold the USER_REFERENCE in Tag. The tree's
+        /// AfterSelect handler is detached meanwhile, so the map stays on the pushpin instead of
+        /// zooming to the order's postal code. Other selections (origin, shapes) are ignored.
+        /// </summary>
+        private void axMappoint_SelectionChange(object sender, AxMapPoint._IMappointCtrlEvents_SelectionChangeEvent e)
+        {
+            try
+            {
+                if (e.pNewSelection is MapPoint.Pushpin)
+                {
+                    string pushpinName = ((MapPoint.Pushpin)e.pNewSelection).Name;
+                    int position = pushpinName.IndexOf(" | ");
+                    if (position > 0)
+                    {
+                        string userReference = pushpinName.Substring(0, position);
+                        foreach (TreeNode nodeZone in trvOrders.Nodes)
+                        {
+                            foreach (TreeNode nodeOrder in nodeZone.Nodes)
+                            {
+                                if (nodeOrder.Tag != null && nodeOrder.Tag.ToString() == userReference)
+                                {
+                                    trvOrders.AfterSelect -= new System.Windows.Forms.TreeViewEventHandler(this.trvOrders_AfterSelect);
+                                    try
+                                    {
+                                        trvOrders.SelectedNode = nodeOrder;
+                                        nodeOrder.EnsureVisible();
+                                    }
+                                    finally
+                                    {
+                                        trvOrders.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.trvOrders_AfterSelect);
+                                    }
+                                    return;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Common.Log.Write(LogLevel.PRODUCTION, ex);
+            }
         }
 
 		private void trvOrders_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)

@@ -33,6 +33,27 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
     #endregion
 
     #region Initialization
+    /// <summary>
+    /// Opens the list of saved routes on the given date. This does what RoutesUI(DateTime) does,
+    /// but only once this form's own controls exist: the store load selects a store, and that
+    /// reloads the routes with the text of txtOrderNumber.
+    /// </summary>
+    /// <param name="dtUseDate">DateTime</param>
+    internal SelectRoutesNonCompletedUI(DateTime dtUseDate) : base()
+    {
+      // Required for Windows Form Designer support
+      InitializeComponent();
+
+      _selectedRoutes = new ArrayList();
+
+      // The date is set with its change handler detached, so no route load starts before the
+      // stores are in the combo.
+      dtpDate.ValueChanged -= new System.EventHandler(this.dtpDate_ValueChanged);
+      dtpDate.Value = dtUseDate;
+      dtpDate.ValueChanged += new System.EventHandler(this.dtpDate_ValueChanged);
+      commonWorker.LoadStore(new AsynchronousCallback(LoadStoreCallback));
+    }
+
     private void InitializeComponent()
     {
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SelectRoutesNonCompletedUI));

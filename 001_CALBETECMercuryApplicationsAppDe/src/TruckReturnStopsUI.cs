@@ -51,6 +51,15 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
         private const int COL_TIME_DELIV = 8;
         private const int COL_COMMENTS = 9;
 
+        /// <summary>
+        /// Values of UPLOAD_STATUS_ID. 5 marks a route whose stops were all completed on the
+        /// driver's console; TruckReturnUI checks the same 5 before its own route-complete warning.
+        /// </summary>
+        private enum uploadStatus
+        {
+            Console_Complete = 5
+        }
+
 
         #region Delegates
 

@@ -185,7 +185,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             // WM_ACTIVATEAPP carries a non-zero WParam when the application is being activated.
             // The scanner is claimed again then, but only if it was left enabled. Deactivation
             // passes through without releasing the claim, and base.WndProc always runs.
-            if (m.Msg == (int)Msgs.WM_ACTIVATEAPP && _scanner != null)
+            if (m.Msg == Win32.WM_ACTIVATEAPP && _scanner != null)
             {
                 bool activated = (m.WParam.ToInt32() == 0 ? false : true);
                 if (activated && _scanner.DeviceEnabled)
@@ -221,6 +221,25 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
         }
 
         #endregion
+
+		/// <summary>
+		/// Opens the truck return list on the given date. The date is set with its change handler
+		/// detached, so no route load starts before the lists exist; TruckReturnUI_Load starts the
+		/// loads, and the first route load follows once they have arrived.
+		/// </summary>
+		/// <param name="date">DateTime</param>
+		internal TruckReturnUI(DateTime date)
+		{
+			// Required for Windows Form Designer support
+			InitializeComponent();
+
+			_workerTruckReturn = new TruckReturnWorker();
+
+			this.dtpDate.ValueChanged -= new System.EventHandler(this.dtpDate_ValueChanged);
+			this.dtpDate.Value = date;
+			this.dtpDate.ValueChanged += new System.EventHandler(this.dtpDate_ValueChanged);
+			_delivDate = date;
+		}
 
         /// <summary>
         /// Only designer components are disposed here; the scanner is released in

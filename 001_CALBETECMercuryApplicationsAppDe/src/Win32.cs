@@ -4,11 +4,17 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 	using System.Windows.Forms;
 	
 	/// <summary>
-	/// Holds the native user32 entry points this program calls directly; only SendMessage is
-	/// declared here.
+	/// Holds the native user32 entry points this program calls directly, and the window message
+	/// constants it compares with; only SendMessage is declared here.
 	/// </summary>
 	public class Win32
 	{
+		/// <summary>
+		/// Sent to both applications when activation moves from a window of one to a window of the
+		/// other; a non-zero WParam means this application is the one being activated.
+		/// </summary>
+		public const int WM_ACTIVATEAPP = 0x001C;
+
 		/// <summary>
 		/// SendMessage blocks until the target window has processed the message. The handle is
 		/// passed as int, so on a 64-bit process a window handle above 32 bits would not fit, and

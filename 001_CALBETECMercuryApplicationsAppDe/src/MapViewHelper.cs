@@ -127,6 +127,77 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			}
 		}
 
+		#region Map display
+
+		/// <summary>
+		/// Implementation to show the map without moving its view.
+		/// </summary>
+		/// <remarks>
+		/// Shows the zoom and drawing toolbars and gives every icon of PushpinIcons its symbol
+		/// on the map, once per helper.
+		/// </remarks>
+		/// <exception cref="MercuryException">
+		/// Exception generated for problems while loading the map.
+		/// </exception>
+		void IMapViewHelper.ShowMapNonZoom()
+		{
+			try
+			{
+				_axMapPoint.SuspendLayout();
+				Common.Log.Write(LogLevel.Debug, "MapViewHelper: Showing the map...");
+
+				// The zoom toolbar moves the view; the drawing toolbar draws the shapes that
+				// select orders for a route or outline a zone.
+				object toolbarIndex = ZOOM_TOOLBAR;
+				_axMapPoint.Toolbars.get_Item(ref toolbarIndex).Visible = true;
+				toolbarIndex = DRAW_TOOLBAR;
+				_axMapPoint.Toolbars.get_Item(ref toolbarIndex).Visible = true;
+
+				// Each icon takes the map symbol of its own number. The state of an order is read
+				// back from the symbol of its pushpin, so no two icons share a symbol.
+				if (_pushpinList.Count == 0)
+				{
+					foreach (PushpinIcons icon in Enum.GetValues(typeof(PushpinIcons)))
+					{
+						_pushpinList.Add((short)icon);
+					}
+				}
+			}
+			catch (Exception e)
+			{
+				string msg = Common.GetErrorDescription(ClientComponentError.MapErrorLoadMap);
+				Common.Log.Write(LogLevel.Error, msg, e);
+				throw new MercuryException(msg, e);
+			}
+			finally
+			{
+				_axMapPoint.ResumeLayout();
+			}
+		}
+
+		/// <summary>
+		/// Implementation to show the map with every pushpin on it in view.
+		/// </summary>
+		void IMapViewHelper.ShowMap()
+		{
+			((IMapViewHelper)this).ShowMapNonZoom();
+			((IMapViewHelper)this).ShowAllOrdersOnMap();
+		}
+
+		/// <summary>
+		/// Implementation to show the map zoomed to a place.
+		/// </summary>
+		/// <param name="address">
+		/// Address, postal code, state or city of the place to be zoomed to.
+		/// </param>
+		void IMapViewHelper.ShowMap(string address)
+		{
+			((IMapViewHelper)this).ShowMapNonZoom();
+			((IMapViewHelper)this).Zoom(address);
+		}
+
+		#endregion
+
 		/// <summary>
 		/// Implementation to draw zones on a map.
 		/// </summary>
@@ -411,6 +482,119 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				throw new MercuryException(msg, e);
 			}
 		}
+
+		#region Pushpins
+
+		/// <summary>
+		/// Implementation to place a pushpin for every order on the map.
+		/// </summary>
+		/// <remarks>
+		/// An order is placed at its latitude and longitude, or else at its address found on the
+		/// map. Each order row gets a MAPPED column: the icon its pushpin was given, or for an
+		/// order that could not be placed the non-mapped status the order tree shows (11, or 12
+		/// for a priority order).
+		/// </remarks>
+		/// <param name="orderData">
+		/// Orders to be placed on the map.
+		/// </param>
+		/// <returns>
+		/// Order numbers, separated by spaces, of the orders that could not be placed.
+		/// </returns>
+		/// <exception cref="MercuryException">
+		/// Exception generated for problems while placing the pushpins.
+		/// </exception>
+		StringBuilder IMapViewHelper.CreatePushpins(OrderDataset orderData)
+		{
+			StringBuilder nonMappedOrders = new StringBuilder();
+			OrderDataset.DeliveryOrderLoadRow order;
+			Location addrLocation;
+			Pushpin pushpin;
+			string addr;
+			Cursor parentCursor = null;
+			try
+			{
+				_axMapPoint.SuspendLayout();
+				// The form showing the map waits while its orders are placed, and gets its own
+				// cursor back afterwards.
+				if (_parent != null)
+				{
+					parentCursor = _parent.Cursor;
+					_parent.Cursor = Cursors.WaitCursor;
+				}
+				Common.Log.Write(LogLevel.Debug, "MapViewHelper: Creating the pushpins of the orders...");
+
+				// The column is added only when missing, so the same orders can be placed again
+				// after a refresh.
+				if (!orderData.DeliveryOrderLoad.Columns.Contains(MAPPED_STATUS))
+				{
+					orderData.DeliveryOrderLoad.Columns.Add(MAPPED_STATUS);
+				}
+
+				for (int iterator=0; iterator < orderData.DeliveryOrderLoad.Rows.Count; iterator++)
+				{
+					order = orderData.DeliveryOrderLoad[iterator];
+					addr = (order.USER_REFERENCE.ToString() + " | " 
+						+ order.ADDRESS.ToString().Replace("\n" , " ") + " "
+						+ order.CITY_NAME.ToString() + " "
+						+ order.STATE_NAME.ToString() + " "
+						+ order.POSTAL_CODE);
+
+					// A pushpin placed before for the order is replaced, so the new one shows the
+					// order's current state.
+					((IMapViewHelper)this).RefreshPushpins(order);
+
+					addrLocation = null;
+					if (!order.IsLATITUDENull() && !order.IsLONGITUDENull())
+					{
+						addrLocation = GetCoordinateLocation(order.LATITUDE, order.LONGITUDE);
+					}
+					if (addrLocation == null)
+					{
+						addrLocation = (Location) _axMapPoint.ActiveMap.Find(order.ADDRESS.Replace("\n" , " ") + " "
+							+ order.CITY_NAME + "," + order.STATE_NAME + " " + order.POSTAL_CODE);
+					}
+
+					if (addrLocation != null)
+					{
+						InsertPushpin(addrLocation, order, (int)PushpinIcons.Default);
+						pushpin = _axMapPoint.ActiveMap.FindPushpin(addr);
+						order[MAPPED_STATUS] = _pushpinList.IndexOf(pushpin.Symbol);
+					}
+					else
+					{
+						order[MAPPED_STATUS] = GetNonMappedStatus(order);
+						if (nonMappedOrders.Length > 0)
+						{
+							nonMappedOrders.Append(" ");
+						}
+						nonMappedOrders.Append(order.USER_REFERENCE);
+					}
+				}
+				return nonMappedOrders;
+			}
+			catch (MercuryException me)
+			{
+				string msg = Common.GetErrorDescription(ClientComponentError.MapErrorAddOrderPushpin);
+				Common.Log.Write(LogLevel.Error, msg, me);
+				throw new MercuryException(msg, me);
+			}
+			catch (Exception e)
+			{
+				string msg = Common.GetErrorDescription(ClientComponentError.Unknown);
+				Common.Log.Write(LogLevel.Error, msg, e);
+				throw new MercuryException(msg, e);
+			}
+			finally
+			{
+				if (_parent != null)
+				{
+					_parent.Cursor = parentCursor;
+				}
+				_axMapPoint.ResumeLayout();
+			}
+		}
+
+		#endregion
 
 		/// <summary>
 		/// Implmentation for drawing multipline routes on the map.
@@ -897,6 +1081,25 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 		}
 
 		/// <summary>
+		/// Implementation to draw a route from its stops, starting at its origin.
+		/// </summary>
+		/// <param name="orders">
+		/// Stops of the route.
+		/// </param>
+		/// <param name="origin">
+		/// Address the route starts from.
+		/// </param>
+		void IMapViewHelper.HandleDrawRoute(RouteStopDataset orders, Address origin)
+		{
+			Common.Log.Write(LogLevel.Debug, "MapViewHelper: Drawing the route with its origin.");
+			// DrawRoute rebuilds the route without the origin, so the origin is put back in front
+			// of the stops. The caller sets the route's own optimization afterwards, so the origin
+			// takes the default segment preference here (Distance gives 0).
+			((IMapViewHelper)this).DrawRoute(orders);
+			((IMapViewHelper)this).DrawOrigin(origin, (int)OptimizationType.Distance);
+		}
+
+		/// <summary>
 		/// Implmentation to check for Orgin on the route.
 		/// </summary>
 		/// <returns>
@@ -1140,6 +1343,165 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				origin.Delete();
 			}
 		}
+
+		#region Origin and GPS
+
+		/// <summary>
+		/// Implementation to put the origin on the map and at the start of the route.
+		/// </summary>
+		/// <param name="origin">
+		/// Address the route starts from.
+		/// </param>
+		/// <param name="optimizationType">
+		/// Optimization of the way from the origin to the first stop.
+		/// </param>
+		/// <exception cref="MercuryException">
+		/// Exception generated when the origin address is not found or the origin cannot be added
+		/// to the route.
+		/// </exception>
+		void IMapViewHelper.DrawOrigin(Address origin, int optimizationType)
+		{
+			Location originLocation;
+			GeoSegmentPreferences optimizationOption = 0;
+			try
+			{
+				_axMapPoint.SuspendLayout();
+				Common.Log.Write(LogLevel.Debug, "MapViewHelper: Drawing the origin on the map...");
+
+				// Only one origin is on the map and on the route; the one drawn before goes first,
+				// even when the new address is not found.
+				((IMapViewHelper)this).RemoveOrigin();
+
+				// A verified origin carries its latitude and longitude; otherwise its address is
+				// looked up on the map.
+				string address = (origin.Address1 + " " + origin.City + "," + origin.State + " "
+					+ origin.PostalCode).Replace("\n" , " ");
+				originLocation = GetCoordinateLocation(origin.Latitude, origin.Longitude);
+				if (originLocation == null)
+				{
+					originLocation = (Location) _axMapPoint.ActiveMap.Find(address);
+				}
+				if (originLocation == null)
+				{
+					throw new MercuryException("MapViewHelper: Origin address not found: " + address);
+				}
+
+				Pushpin pushpin = _axMapPoint.ActiveMap.AddPushpin(originLocation, "Origin");
+				pushpin.Symbol = Convert.ToInt16(_pushpinList[(int)PushpinIcons.Origin]);
+				pushpin.BalloonState = GeoBalloonState.geoDisplayNone;
+				pushpin.Note = "Origin\n" + address + "\n" + origin.Country;
+
+				if (optimizationType == (int)OptimizationType.Distance) 
+				{
+					optimizationOption = 0;// Fastest(Shortest) Route
+				} 
+				else if (optimizationType == (int)OptimizationType.Time) 
+				{
+					optimizationOption = GeoSegmentPreferences.geoSegmentShortest;
+				}
+
+				// The origin is the first waypoint; the stops keep their order behind it.
+				Route route = _axMapPoint.ActiveMap.ActiveRoute;
+				Waypoint originWaypoint = route.Waypoints.Add(originLocation, "Origin");
+				originWaypoint.ListPosition = 1;
+				originWaypoint.SegmentPreferences = optimizationOption;
+				if (route.Waypoints.Count > 1) 
+				{
+					route.Calculate();
+				}
+			}
+			catch (MercuryException me)
+			{
+				string msg = Common.GetErrorDescription(ClientComponentError.MapErrorOriginAddress);
+				Common.Log.Write(LogLevel.Error, msg, me);
+				throw new MercuryException(msg, me);
+			}
+			catch (Exception e)
+			{
+				string msg = Common.GetErrorDescription(ClientComponentError.MapErrorOriginCannotBeAddedToTheRoute);
+				Common.Log.Write(LogLevel.Error, msg, e);
+				throw new MercuryException(msg, e);
+			}
+			finally
+			{
+				_axMapPoint.ResumeLayout();
+			}
+		}
+
+		/// <summary>
+		/// Implementation to draw the GPS track of a route: a pushpin at every position the truck
+		/// reported, the last one showing where the truck is.
+		/// </summary>
+		/// <param name="routeGPS">
+		/// GPS positions of one route, in the order they were reported.
+		/// </param>
+		/// <exception cref="MercuryException">
+		/// Exception generated for problems while drawing the track.
+		/// </exception>
+		void IMapViewHelper.DrawGPS(DataView routeGPS)
+		{
+			Recordset rs;
+			Pushpin pushpin = null;
+			try
+			{
+				_axMapPoint.SuspendLayout();
+				Common.Log.Write(LogLevel.Debug, "MapViewHelper: Drawing the GPS track on the map...");
+
+				// The track drawn before, of this or another route, is removed first.
+				foreach (DataSet data in _axMapPoint.ActiveMap.DataSets)
+				{
+					rs = data.QueryAllRecords();
+					while (!rs.EOF)
+					{
+						if (rs.Pushpin.Symbol == Convert.ToInt16(_pushpinList[(int)PushpinIcons.GPSTrack])
+							|| (rs.Pushpin.Symbol == Convert.ToInt16(_pushpinList[(int)PushpinIcons.TurckPosition])))
+						{
+							rs.Pushpin.Delete();
+						}
+						rs.MoveNext();
+					}
+				}
+
+				for (int iterator=0; iterator < routeGPS.Count; iterator++)
+				{
+					GPSDataset.GPSRow gpsRow = (GPSDataset.GPSRow)routeGPS[iterator].Row;
+					// A report without a position is left out.
+					if (!gpsRow.IsLATITUDENull() && !gpsRow.IsLONGITUDENull())
+					{
+						Location position = GetCoordinateLocation(gpsRow.LATITUDE, gpsRow.LONGITUDE);
+						if (position != null)
+						{
+							pushpin = _axMapPoint.ActiveMap.AddPushpin(position, "GPS " + (iterator + 1).ToString());
+							pushpin.BalloonState = GeoBalloonState.geoDisplayNone;
+							pushpin.Symbol = Convert.ToInt16(_pushpinList[(int)PushpinIcons.GPSTrack]);
+						}
+					}
+				}
+				// The last position reported is where the truck is now.
+				if (pushpin != null)
+				{
+					pushpin.Symbol = Convert.ToInt16(_pushpinList[(int)PushpinIcons.TurckPosition]);
+				}
+			}
+			catch (MercuryException me)
+			{
+				string msg = Common.GetErrorDescription(ClientComponentError.MapErrorDrawRoute);
+				Common.Log.Write(LogLevel.Error, msg, me);
+				throw new MercuryException(msg, me);
+			}
+			catch (Exception e)
+			{
+				string msg = Common.GetErrorDescription(ClientComponentError.Unknown);
+				Common.Log.Write(LogLevel.Error, msg, e);
+				throw new MercuryException(msg, e);
+			}
+			finally
+			{
+				_axMapPoint.ResumeLayout();
+			}
+		}
+
+		#endregion
 
 		/// <summary>
 		/// Implmentation to change a pushpin icon based on order delivery status.
@@ -1878,6 +2240,27 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				Common.Log.Write(LogLevel.Error, msg);
 				throw new MercuryException(msg);
 			}
+		}
+
+		/// <summary>
+		/// Location of a latitude and longitude held as text, as the orders, origins and GPS
+		/// positions carry them (e.g. "39.8017").
+		/// </summary>
+		/// <returns>
+		/// The location, or null when either value is missing or not a number.
+		/// </returns>
+		private Location GetCoordinateLocation(string latitudeText, string longitudeText)
+		{
+			double latitude, longitude;
+			if (latitudeText == null || longitudeText == null
+				|| !double.TryParse(latitudeText.Trim(), System.Globalization.NumberStyles.Float,
+					System.Globalization.CultureInfo.InvariantCulture, out latitude)
+				|| !double.TryParse(longitudeText.Trim(), System.Globalization.NumberStyles.Float,
+					System.Globalization.CultureInfo.InvariantCulture, out longitude))
+			{
+				return null;
+			}
+			return _axMapPoint.ActiveMap.GetLocation(latitude, longitude, ALTITUDE);
 		}
 
 		private void InsertPushpin(Location addrLocation,  OrderDataset.DeliveryOrderLoadRow order, int pushPinIcon)

@@ -58,6 +58,7 @@ namespace AxMapPoint
 		private const string NO_MAP_TEXT = "map not available";
 
 		private MapPoint.Map _activeMap;
+		private MapPoint.Toolbars _toolbars;
 		private AxHost.State _ocxState;
 
 		public event _IMappointCtrlEvents_SelectionChangeEventHandler SelectionChange;
@@ -69,6 +70,7 @@ namespace AxMapPoint
 			ForeColor = Color.White;
 			SetStyle(ControlStyles.ResizeRedraw, true);
 			_activeMap = new MapPoint.Map(this);
+			_toolbars = new MapPoint.Toolbars();
 			_activeMap.SelectionChanged += new MapPoint.Map.SelectionChangedHandler(OnMapSelectionChanged);
 		}
 
@@ -78,6 +80,14 @@ namespace AxMapPoint
 		public MapPoint.Map ActiveMap
 		{
 			get { return _activeMap; }
+		}
+
+		/// <summary>
+		/// The control's toolbars (which of them are shown).
+		/// </summary>
+		public MapPoint.Toolbars Toolbars
+		{
+			get { return _toolbars; }
 		}
 
 		/// <summary>

@@ -317,14 +317,14 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     // order's child line; print and zone nodes, or their children, get the menu
                     // with adding disabled.
                     if ((nd.GetNodeCount(true) == 1) &&
-                        (nd.SelectedImageIndex != (int)ImageType.Print) &&
-                        (nd.SelectedImageIndex != (int)ImageType.Zone)) 
+                        (nd.SelectedImageIndex != (int)TreeIcon.None) &&
+                        (nd.SelectedImageIndex != (int)TreeIcon.None)) 
                     {
                         ctmAddRoute.Show(trvOrders, new Point(e.X, e.Y));
                     }
                     else if ((nd.GetNodeCount(true) == 0) &&
-                            (nd.Parent.SelectedImageIndex != (int)ImageType.Print) && 
-                            (nd.Parent.SelectedImageIndex != (int)ImageType.Zone))
+                            (nd.Parent.SelectedImageIndex != (int)TreeIcon.None) && 
+                            (nd.Parent.SelectedImageIndex != (int)TreeIcon.None))
                     {
                         ctmAddRoute.Show(trvOrders, new Point(e.X, e.Y));
                     }
@@ -761,8 +761,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                         {
                             foreach (TreeNode node in nd.Nodes)
                             {
-                                if (node.ImageIndex != (int)ImageType.Print && 
-                                    node.ImageIndex != (int)ImageType.Zone)
+                                if (node.ImageIndex != (int)TreeIcon.None && 
+                                    node.ImageIndex != (int)TreeIcon.None)
                                 {
                                     maxStop++;
 
@@ -773,8 +773,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                             }
                         }
                         else if (nd.Nodes.Count != 0 && 
-                                 nd.ImageIndex != (int)ImageType.Print && 
-                                 nd.ImageIndex != (int)ImageType.Zone)
+                                 nd.ImageIndex != (int)TreeIcon.None && 
+                                 nd.ImageIndex != (int)TreeIcon.None)
                         {
                             maxStop++;
 

@@ -17,7 +17,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 
 		/// <summary>
 		/// Collects the Tag values of the orders under the selected tree node as comma-separated
-		/// text. It returns only the orders whose icon is AddedGreen or AddedBlue, and gives every
+		/// text. It returns only the orders whose icon is RoutedOrder or RoutedOrderHighPriority, and gives every
 		/// order it looks at through allOrdersInNode. A root node (an origin) covers all of its
 		/// direct children. A child node is only counted when it has exactly one child itself, or
 		/// when its parent has exactly one child. In any other case both strings come back empty.
@@ -33,10 +33,10 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				//For each node in the set of nodes
 				foreach (TreeNode childNode in selectedNode.Nodes)
 				{
-					// Only AddedGreen and AddedBlue icons count as already added to a route. Every
+					// Only RoutedOrder and RoutedOrderHighPriority icons count as already added to a route. Every
 					// child is still appended to allOrdersInNode whatever its icon.
-					if (childNode.ImageIndex == (short)MIMEType.AddedGreen
-                        || childNode.ImageIndex == (short)MIMEType.AddedBlue)
+					if (childNode.ImageIndex == (short)TreeIcon.RoutedOrder
+                        || childNode.ImageIndex == (short)TreeIcon.RoutedOrderHighPriority)
 					{
 						addedOrders += childNode.Tag.ToString() + ", ";
 					}
@@ -45,7 +45,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			}
 			else if (selectedNode.Nodes.Count == 1)
 			{
-				if (selectedNode.ImageIndex == (int)MIMEType.AddedGreen || selectedNode.ImageIndex == (short)MIMEType.AddedBlue)
+				if (selectedNode.ImageIndex == (int)TreeIcon.RoutedOrder || selectedNode.ImageIndex == (short)TreeIcon.RoutedOrderHighPriority)
 				{
 					addedOrders += selectedNode.Tag.ToString() + ", ";
 				}
@@ -56,7 +56,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				// The ref parameter is moved up to the parent here, so the caller gets back the
 				// node that was actually counted, not the one it passed in.
 				selectedNode = selectedNode.Parent;
-				if (selectedNode.ImageIndex == (int)MIMEType.AddedGreen || selectedNode.ImageIndex == (short)MIMEType.AddedBlue)
+				if (selectedNode.ImageIndex == (int)TreeIcon.RoutedOrder || selectedNode.ImageIndex == (short)TreeIcon.RoutedOrderHighPriority)
 				{
 					addedOrders += selectedNode.Tag.ToString() + ", ";
 				}

@@ -606,11 +606,20 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 
 				// Only this route and its stops are sent, marked complete, because MergeCompletedData
 				// accepts the changes of this route alone; the other routes keep theirs for the next
-				// save.
+				// save. The stops are copied with their changes and the other routes' stops taken
+				// out; a merge would match renumbered stops by their old numbers and drop some.
 				_routeToComplete = new RouteDataset();
 				_routeToComplete.DeliveryRouteLoad.ImportRow(route);
 				_routeToComplete.DeliveryRouteLoad[0].COMPLETE_IND = (short)ROUTE_COMPLETE;
-				_stopsToComplete = _routeTabHelper.GetRouteStopDetails(tabRoute.SelectedIndex);
+				_stopsToComplete = (RouteStopDataset)_routeTabHelper.RouteStops.Copy();
+				foreach (DataRow stop in new ArrayList(_stopsToComplete.DeliveryRouteStopLoad.Rows))
+				{
+					DataRowVersion version = stop.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current;
+					if ((int)stop[_stopsToComplete.DeliveryRouteStopLoad.ROUTE_IDColumn, version] != route.ROUTE_ID)
+					{
+						_stopsToComplete.DeliveryRouteStopLoad.Rows.Remove(stop);
+					}
+				}
 
 				if (details.printDirections)
 				{
@@ -634,7 +643,10 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 					ArrayList stops = new ArrayList();
 					foreach (RouteStopDataset.DeliveryRouteStopLoadRow stop in _stopsToComplete.DeliveryRouteStopLoad.Rows)
 					{
-						stops.Add(stop.INVOICE_ID.ToString());
+						if (stop.RowState != DataRowState.Deleted)
+						{
+							stops.Add(stop.INVOICE_ID.ToString());
+						}
 					}
 					RoutingWorker itemWorker = new RoutingWorker();
 					itemWorker.LoadItems(stops, new AsynchronousCallback(this.CompleteRouteItemsCallback));
@@ -742,12 +754,22 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 
 		/// <summary>
 		/// Adds the orders picked in the tree or on the map (Ctrl+click), or else the order selected
-		/// in the tree, to the route of the selected tab, as the Add Route menu item does.
+		/// in the tree, to the route of the selected tab, as the Add Route menu item does. With
+		/// nothing picked and a zone selected, the user is told that only single orders are added.
 		/// </summary>
 		/// <param name="sender">The event origin</param>
 		/// <param name="e">Event class</param>
 		private void cmdAddToRoute_Click(object sender, System.EventArgs e)
 		{
+			if (_orderListHelper == null)
+			{
+				return;
+			}
+			if (_orderListHelper.GetSelectedOrders().Count == 0)
+			{
+				Common.DisplayMessageBox(this, Common.GetMessageDescription(ClientUIMessage.CreateRouteMsgSingleOrderOnly), this.Text);
+				return;
+			}
 			mniAddRoute_Click(sender, e);
 		}
 
@@ -1276,6 +1298,11 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 					if (stopView[i]["USER_REFERENCE"].ToString() == userReference)
 					{
 						grdOrders.CurrentRowIndex = i;
+						// Moving the current row can leave another row selected as well.
+						for (int j = 0; j < stopView.Count; j++)
+						{
+							grdOrders.UnSelect(j);
+						}
 						grdOrders.Select(i);
 						break;
 					}

@@ -250,7 +250,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			{
 				// index is never reset between rows or zones, so the insert position for a later
 				// row includes counts from earlier rows and other zones. If it exceeds the zone's
-				// child count, Insert throws and the error is wrapped as a MercuryException.
+				// child count, the order is appended to the zone.
 				int index = 0;
 
 				_treeView.BeginUpdate();
@@ -750,8 +750,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			}
 
 			orderNode.Nodes.Add(detailsNode);
-			// insertPosition must be between 0 and the zone's child count, or Insert throws.
-			parentNode.Nodes.Insert(insertPosition, orderNode);
+			// A position past the zone's last order appends the order, as the .NET tree does (Mono throws).
+			parentNode.Nodes.Insert(Math.Min(insertPosition, parentNode.Nodes.Count), orderNode);
 		}
 
 		private void AddNewZoneNode(OrderDataset.DeliveryOrderLoadRow order)

@@ -1546,6 +1546,9 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				// 
 				this.colComment = new System.Windows.Forms.DataGridTextBoxColumn();
 
+                // Mono refuses a second style with the same (empty) mapping name; .NET adds it but only
+                // TableStyles[0] is ever read, so on a reload the first style is kept as it is.
+                if (this.grdRouteStops.TableStyles.Count == 0)
                 this.grdRouteStops.TableStyles.AddRange(
 					new System.Windows.Forms.DataGridTableStyle[] {				
 																	  this.dataGridTableStyle1});

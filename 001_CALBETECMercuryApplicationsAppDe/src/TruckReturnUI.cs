@@ -367,6 +367,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             this.grdRoutes.Rows.Count = 2;
             this.helpProvider1.SetShowHelp(this.grdRoutes, ((bool)(resources.GetObject("grdRoutes.ShowHelp"))));
             this.grdRoutes.Styles = new C1.Win.C1FlexGrid.CellStyleCollection(resources.GetString("grdRoutes.Styles"));
+            this.grdRoutes.TableStyles.AddRange(new System.Windows.Forms.DataGridTableStyle[] {
+            this.grdTableStyle1});
             this.grdRoutes.StartEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.grdRoutes_StartEdit);
             this.grdRoutes.DoubleClick += new System.EventHandler(this.grdRoutes_DoubleClick);
             this.grdRoutes.BeforeScroll += new C1.Win.C1FlexGrid.RangeEventHandler(this.grdRoutes_BeforeScroll);

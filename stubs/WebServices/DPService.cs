@@ -564,9 +564,14 @@ namespace ServiceHost.Delivery
             return Rows("DeliveryRouteStopLoad", s => Int(s, "ROUTE_ID") == routeId).OrderBy(s => Int(s, "STOP_NUMBER")).ToList();
         }
 
+        /// <summary>
+        /// Whether a route stops at an order number given whole ("1007/01") or as its sale id, the
+        /// part before the '/' (the program's order searches take either).
+        /// </summary>
         private static bool StopsAt(DataRow route, string orderNumber)
         {
-            return StopsOf(Int(route, "ROUTE_ID")).Any(s => Text(s, "USER_REFERENCE").Trim() == orderNumber);
+            return StopsOf(Int(route, "ROUTE_ID")).Any(s => Text(s, "USER_REFERENCE").Trim() == orderNumber
+                || Text(s, "USER_REFERENCE").Split('/')[0].Trim() == orderNumber);
         }
 
         /// <summary>

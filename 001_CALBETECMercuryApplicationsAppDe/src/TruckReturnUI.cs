@@ -234,6 +234,9 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			InitializeComponent();
 
 			_workerTruckReturn = new TruckReturnWorker();
+			// Nothing entered yet is invalid, so the dialog can be closed until a Save finds
+			// invalid data (TruckReturnUI_Closing cancels the close while this is false).
+			dataValid = true;
 
 			this.dtpDate.ValueChanged -= new System.EventHandler(this.dtpDate_ValueChanged);
 			this.dtpDate.Value = date;

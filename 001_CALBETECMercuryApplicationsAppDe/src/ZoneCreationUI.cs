@@ -2940,6 +2940,14 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 this.txtZipCodeList.DataBindings.Add("Text", _newZoneRow,
                     _zones.DeliveryZoneLoad.ZONE_POSTAL_CODE_LISTColumn.ColumnName);
 
+                // Mono's EndCurrentEdit throws on a value that does not parse into the row (no tax
+                // code chosen, an empty charge) where .NET keeps the row's value; Mono keeps it too
+                // when formatting is enabled.
+                foreach (Control boundControl in new Control[] { txtDeliveryCharge, cboDeliveryTaxCode, cboDeliveryType })
+                {
+                    boundControl.DataBindings[0].FormattingEnabled = true;
+                }
+
                 // With Advantage the type list is rebound with every type, because selecting an
                 // address or map zone narrows it. Afterwards the index is set to -1 and then 0 so
                 // SelectedIndexChanged fires and the tabs are rebuilt even if 0 was already

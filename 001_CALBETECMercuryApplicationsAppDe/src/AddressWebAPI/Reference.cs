@@ -157,6 +157,22 @@ namespace CALBETEC.Mercury.Applications.AppDelivery.AddressWebAPI {
             }
             return false;
         }
+        
+        /// <remarks>
+        /// Mono's web request resumes on the caller's SynchronizationContext where .NET completes on an
+        /// I/O thread; the zone screen waits on its UI thread, and the worker calls on from a thread that
+        /// made a form, so each call is started without it.
+        /// </remarks>
+        protected new System.IAsyncResult BeginInvoke(string methodName, object[] parameters, System.AsyncCallback callback, object asyncState) {
+            System.Threading.SynchronizationContext context = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            try {
+                return base.BeginInvoke(methodName, parameters, callback, asyncState);
+            }
+            finally {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
     }
     
     /// <remarks/>

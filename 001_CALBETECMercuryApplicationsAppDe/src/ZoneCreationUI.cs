@@ -2234,7 +2234,9 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 if (axMappoint.ActiveMap.DataSets.Count > 0)
 				    showMainStore = false;
 
-                if (showMainStore)
+                // The zones can come back before the main store (both requests are in flight); the
+                // store's pushpin then waits for the next refresh.
+                if (showMainStore && _mainStoreDetails != null)
                 {
                     // Main store location
                     string address = string.Empty;
@@ -2333,7 +2335,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                             }
                         }
                     }
-                }
+                // The failure branch belongs to the success test, as in the other callbacks; it
+                // stood after the closing test, so a load ending after close showed this error.
                 else
                 {
                     errorMessage = Common.GetErrorDescription(ClientUIError.CreateZoneErrorLoadZoneMIF);
@@ -2349,6 +2352,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                         Common.DisplayMessageBox(this, errorMessage, Text);
                         EnableForm(true);
                     }
+                }
                 }
             }
             catch (MercuryException mex)

@@ -546,6 +546,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
         /// <param name="e"></param>
         private void grdOrders_CurrentCellChanged(object sender, System.EventArgs e)
         {
+            // .NET's grid clears the selected rows when a click moves the current cell; Mono's keeps them.
+            for (int i = 0; i < grdOrders.BindingContext[grdOrders.DataSource].Count; i++) grdOrders.UnSelect(i);
             grdOrders.Select(grdOrders.BindingContext[grdOrders.DataSource].Position);
             trvOrders.Focus();
         }

@@ -442,6 +442,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 							routeStopsLoad.RECIPIENT_PHONE_NUMBER = newOrdDsRow.RECIPIENT_PHONE_NUMBER;
 						// New stops start unpublished.
 						routeStopsLoad.PUBLISH_IND = 0;
+						// Unbound while the stop is added: Mono's grid locks its current cell when the empty list it shows gets a row (.NET's does not); PopulateList binds it again.
+						_orderList.DataSource = null;
 						_routeStops.DeliveryRouteStopLoad.Rows.Add(routeStopsLoad);
 						newOrdDsRow.ROUTE_STATUS_ID = ROUTED_ORDER;
             
@@ -473,9 +475,10 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			if(_tabData.Count > 0)
 			{
 				Common.Log.Write(LogLevel.Info, "RouteHelper: Populating the RouteStops data grid...");
+				// Unbound before the filter changes: Mono's grid locks its current cell when the empty list it shows gets rows (.NET's does not).
+				_orderList.DataSource = null;
 				DataView viewStops = this.UpdateRouteStopView(tabId);
 				FormatRouteStopGrid(viewStops);
-				_orderList.DataSource = null;
 				_orderList.DataSource = viewStops;
 			}
 		}

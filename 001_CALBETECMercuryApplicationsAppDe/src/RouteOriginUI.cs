@@ -935,7 +935,11 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			finally
 			{
 				//re-enable the form controls
-				if(this.InvokeRequired)
+				if(!this.Visible)
+				{
+					// LoadAddress has closed the dialog: its handle goes when its modal loop ends, so Invoke would fail.
+				}
+				else if(this.InvokeRequired)
 				{
 					EnableControlDelegate ensureControlDelegate = new EnableControlDelegate(EnableControl);
 					Invoke(ensureControlDelegate, new object[] {cmdOK, true});
@@ -960,6 +964,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 		{
 			AddressWebAPI.AddressResult result = new AddressWebAPI.AddressResult();
 			Address returnAddress = new Address();
+			// Mono ignores Close on a disabled form (.NET closes it); the callback enables it afterwards anyway.
+			this.Enabled = true;
 			result = (AddressWebAPI.AddressResult) data;
 			if(result.AddressMatched!=null)
 			{

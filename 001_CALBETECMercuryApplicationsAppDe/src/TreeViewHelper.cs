@@ -750,8 +750,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			}
 
 			orderNode.Nodes.Add(detailsNode);
-			// insertPosition must be between 0 and the zone's child count, or Insert throws.
-			parentNode.Nodes.Insert(insertPosition, orderNode);
+			// A position past the zone's last order appends the order, as the .NET tree does (Mono throws).
+			parentNode.Nodes.Insert(Math.Min(insertPosition, parentNode.Nodes.Count), orderNode);
 		}
 
 		private void AddNewZoneNode(OrderDataset.DeliveryOrderLoadRow order)

@@ -17,18 +17,25 @@ namespace AppDelivery.Tests
     /// <summary>
     /// One service host for all tests of the "Services" collection; killed when they are done.
     /// </summary>
-    public sealed class ServiceHostFixture : IDisposable
+    public class ServiceHostFixture : IDisposable
     {
         private static readonly TimeSpan StartTimeout = TimeSpan.FromSeconds(90);
 
         private readonly Process _host;
         private readonly StringBuilder _hostErrors = new StringBuilder();
 
-        public ServiceHostFixture()
+        public ServiceHostFixture() : this("TestData.xml")
+        {
+        }
+
+        /// <summary>
+        /// Starts the host with another data file of the test folder.
+        /// </summary>
+        protected ServiceHostFixture(string dataFileName)
         {
             string testFolder = Path.GetDirectoryName(new Uri(typeof(ServiceHostFixture).Assembly.CodeBase).LocalPath);
             string hostPath = FindServiceHost(testFolder);
-            string dataFile = Path.Combine(testFolder, "TestData.xml");
+            string dataFile = Path.Combine(testFolder, dataFileName);
             int port = FreePort();
 
             ProcessStartInfo start = new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"", hostPath, port, dataFile));

@@ -876,7 +876,10 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 _rtHelper = new RouteHelper(grdRoutes, tabRoute, _mpViewHelper, _trViewHelper, _dtTime, _store);
                 _rtHelper.RouteInformation = _rtDataset;
                 _rtHelper.Orders = _orderData;
+                // Mono raises SelectedIndexChanged when the first tab is added (.NET does not), before its origin is kept.
+                tabRoute.SelectedIndexChanged -= new System.EventHandler(this.tabRoute_SelectedIndexChanged);
                 _rtHelper.AddTab(_rtDataset, rtStpDataSet);
+                tabRoute.SelectedIndexChanged += new System.EventHandler(this.tabRoute_SelectedIndexChanged);
 
                 GetGPS();
             }

@@ -164,7 +164,10 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 // the callback chain ensures.
                 routeTabHelper.RouteInformation = this._savedRoutes;
                 routeTabHelper.RouteStops = this._savedRouteStops;
+                // Mono raises SelectedIndexChanged when the first tab is added (.NET does not), before its origin is kept.
+                this.tabRoute.SelectedIndexChanged -= new EventHandler(this.tabRoute_SelectedIndexChanged);
                 routeTabHelper.AddTab(this._savedRoutes, this._savedRouteStops);
+                this.tabRoute.SelectedIndexChanged += new EventHandler(this.tabRoute_SelectedIndexChanged);
                 // Adds one blank route tab after the saved ones.
                 routeTabHelper.AddNewRouteTab();
             }

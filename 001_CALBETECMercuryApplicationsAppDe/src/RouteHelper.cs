@@ -245,8 +245,9 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				{
 					tempTab.Name = tabName;
 					tempTab.Text = tabName;
-					_routingInfoTab.TabPages.Add(tempTab);
+					// Origin first: Mono raises SelectedIndexChanged when the first tab is added (.NET does not).
 					_tabData.Add(new RouteOrigin());
+					_routingInfoTab.TabPages.Add(tempTab);
 					this.AddNewRouteTab();
 					return 0;
 				}

@@ -623,6 +623,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 this._priorityIDList = priorityIDList;
 
                 // Load the Orders
+                // The window exists before the replies come, so that they are handed to it (the local service answers before ShowDialog has made it).
+                CreateHandle();
                 Common.Log.Write(LogLevel.WARNING, "CreateRoutesUI: Calling the LoadOrders method in the CreateRoutesUI...");
                 LoadOrders(zoneList, storeID, deliveryDate, designedOnly);
             }

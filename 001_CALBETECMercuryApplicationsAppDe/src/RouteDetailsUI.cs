@@ -273,6 +273,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
       txtRouteName.Text = routeInformation.name;
 
       // Load the Truck combobox.
+      // The window exists before the replies come, so that they are handed to it (the local service answers before ShowDialog has made it).
+      CreateHandle();
       Common.Log.Write(LogLevel.VERBOSE, "RouteDetailsUI: Calling the LoadTruck method in the RoutingWorker...");
       _routeWorker.LoadTruck(new AsynchronousCallback(LoadTruckCallback));
       }

@@ -518,6 +518,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 }
                 _mpViewHelper.ShowMapNonZoom();
                 _trViewHelper = new TreeViewHelper(trvOrders);
+                // The window exists before the replies come, so that they are handed to it (the local service answers before ShowDialog has made it).
+                CreateHandle();
                 PopulateOrders();
             }
             catch (MercuryException me)

@@ -61,6 +61,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			dtpDate.ValueChanged -=new System.EventHandler(this.dtpDate_ValueChanged);
 			dtpDate.Value = dtUseDate;
 			dtpDate.ValueChanged +=new System.EventHandler(this.dtpDate_ValueChanged);
+			// The window exists before the replies come, so that they are handed to it (the local service answers before ShowDialog has made it).
+			CreateHandle();
 			//load the stores
 			//Invoke LoadStore 
 			commonWorker.LoadStore(new AsynchronousCallback(LoadStoreCallback));
@@ -468,7 +470,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     StoreDataset storeData = ((StoreDataset)data[0]);
                     // This checks the combo box rather than the form. Both belong to the same UI
                     // thread, so the result is the same.
-                    if(cboStores.InvokeRequired)
+                    // Mono answers InvokeRequired from the combo's own handle only (.NET asks its window).
+                    if(this.InvokeRequired)
                     {
                         loadStoreListDelegate del = new loadStoreListDelegate(PopulateStore);
                         this.Invoke(del, new object[]{storeData});

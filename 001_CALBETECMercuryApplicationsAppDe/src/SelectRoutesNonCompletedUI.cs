@@ -51,6 +51,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
       dtpDate.ValueChanged -= new System.EventHandler(this.dtpDate_ValueChanged);
       dtpDate.Value = dtUseDate;
       dtpDate.ValueChanged += new System.EventHandler(this.dtpDate_ValueChanged);
+      // The window exists before the replies come, so that they are handed to it (the local service answers before ShowDialog has made it).
+      CreateHandle();
       commonWorker.LoadStore(new AsynchronousCallback(LoadStoreCallback));
     }
 

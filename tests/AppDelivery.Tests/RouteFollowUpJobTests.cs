@@ -109,6 +109,8 @@ namespace AppDelivery.Tests
                 // The builder closes once every route is complete.
                 .WhenSettled(() => Open<CreateRoutesUI>() == null && Field<Button>(main, "cmdRefresh").Enabled, () => main.Close());
             script.Run();
+            string gpx = Path.Combine(Application.StartupPath, "GPSdata", "Sam Wheeler", "Mon_Jul01_2030_" + routeName + ".gpx");
+            _files.Add(gpx);
 
             Assert.Equal(new[] { Common.GetMessageDescription(ClientUIMessage.CreateRoutePrintedMap) }, script.Messages);
             Assert.Empty(script.Unexpected);
@@ -125,8 +127,6 @@ namespace AppDelivery.Tests
             Assert.Contains("TOT PRODUCTS: 3 | 2 - Orchid in ceramic pot | 1 - Greeting card", manifest);
             Assert.Contains("TOTAL ZONES: 1    TOTAL ORDERS: 2    TOTAL STOPS: 2", manifest);
 
-            string gpx = Path.Combine(Application.StartupPath, "GPSdata", "Sam Wheeler", "Mon_Jul01_2030_" + routeName + ".gpx");
-            _files.Add(gpx);
             string track = File.ReadAllText(gpx);
             Assert.Contains("<rtept lat=\"39.6601\" lon=\"-70.2501\">", track);
             Assert.Contains("<name>2-Bo Park on 8 PIER RD</name>", track);

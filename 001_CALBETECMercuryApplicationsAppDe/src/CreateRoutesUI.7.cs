@@ -598,9 +598,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 
 				EnableControls(false);
 
-				// The manifest and the GPX file read the driver from the route.
+				// The manifest and the GPX file read the driver from the route; Truck Return reads the
+				// driver id and the start mileage.
 				route.DRIVER_NAME = details.user_Name;
 				route.USER_ID = details.user_ID.ToString();
+				route.DRIVER_ID = details.driverID;
+				route.TRUCK_ID = details.truckID;
+				route.START_MILEAGE = details.startMileage;
 				route.TRUCK_DEPART_DATETIME = DateTime.Now;
 				route.PUBLISH_IND = Convert.ToInt16(details.downloadToPhone);
 

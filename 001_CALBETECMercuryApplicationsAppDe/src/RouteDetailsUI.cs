@@ -323,9 +323,10 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
         Common.Configuration.PrintDeliveryBarCodeManifest = chkPrintBarCode.Checked;
 
 
-        // truckID gets the list index of the exact text match, or -1 when the text matches no
-        // entry.
-        _routeInformation.truckID = cboTruck.FindStringExact(cboTruck.Text);
+        // truckID gets the ID of the truck whose name matches the text exactly, or -1 when the text
+        // matches no entry.
+        int truckIndex = cboTruck.FindStringExact(cboTruck.Text);
+        _routeInformation.truckID = truckIndex == -1 ? -1 : (int)((DataRowView)cboTruck.Items[truckIndex])["ID"];
         _routeInformation.truckName = cboTruck.Text;
 
         int index1 = cboDriverName.SelectedIndex;

@@ -41,7 +41,8 @@ namespace ServiceHost.Delivery
         [SoapHeader("AuthenticationValue")]
         public bool IsGPSDeviceLicensed()
         {
-            return Setting("GPSDeviceLicensed");
+            // Stands for the licence record of the GPS device module: always refused, whatever the data holds.
+            return false;
         }
 
         [WebMethod]

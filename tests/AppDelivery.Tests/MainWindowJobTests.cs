@@ -74,6 +74,13 @@ namespace AppDelivery.Tests
         }
 
         [Fact]
+        public void PlainConfiguration_LeavesTheGpsDeviceButtonOffTheToolbar()
+        {
+            // Address verification is on in the data; the service refuses the GPS device licence.
+            Assert.False(Field<ToolBar>(_window, "tlbDelivery").Buttons.Contains(Field<ToolBarButton>(_window, "tbbGPSDevice")));
+        }
+
+        [Fact]
         public void ZoneSummaryOfOneStore_CountsItsOrdersByStatusAndTotalsEachStatus()
         {
             ShowDate(Day);

@@ -65,21 +65,32 @@ namespace AppDelivery.Tests
         }
 
         [Fact]
-        public void PutOrdersOnANewRouteAndSave_TheServiceHoldsTheRouteWithItsStops()
+        public void PutOrdersOnTwoNewRoutesAndSave_TheServiceHoldsEachRouteWithItsOwnStops()
         {
             string saved = null;
+            string[] second = null;
             RunBuilder(
                 () => AddToRoute("4104", "mniAddRoute"),
                 () => AddToRoute("4105", "cmdAddToRoute"),
-                () => Ready && Click(_builder, "cmdSave"),
+                // The second new route, before the first is saved.
+                () => Ready && SelectTab("New Route"),
+                () => AddToRoute("4108", "mniAddRoute"),
+                () => Ready && (second = StopOrder()).Length == 1 && Click(_builder, "cmdSave"),
                 () => (saved = AnswerBox(DialogResult.OK)) != null);
 
             Assert.Equal(Common.GetMessageDescription(ClientUIMessage.CreateRouteMsgRouteSaved), saved);
+            Assert.Equal(new[] { "1:4108" }, second);
             RouteDataset routes = (RouteDataset)Call(r => new RoutingWorker().LoadRoute(0, Day, r))[0];
-            RouteDataset.DeliveryRouteLoadRow route = routes.DeliveryRouteLoad.Cast<RouteDataset.DeliveryRouteLoadRow>().Single(r => r.ROUTE_NAME == "Route 1");
+            Assert.Equal(new[] { "1:4104", "2:4105" }, SavedStops(routes, "Route 1"));
+            Assert.Equal(new[] { "1:4108" }, SavedStops(routes, "Route 2"));
+        }
+
+        private static string[] SavedStops(RouteDataset routes, string name)
+        {
+            RouteDataset.DeliveryRouteLoadRow route = routes.DeliveryRouteLoad.Cast<RouteDataset.DeliveryRouteLoadRow>().Single(r => r.ROUTE_NAME == name);
             Assert.True(route.ROUTE_ID > 1);
             RouteStopDataset stops = (RouteStopDataset)Call(r => new RoutingWorker().LoadStop(new ArrayList { route.ROUTE_ID }, r))[0];
-            Assert.Equal(new[] { "1:4104", "2:4105" }, stops.DeliveryRouteStopLoad.Cast<RouteStopDataset.DeliveryRouteStopLoadRow>().Select(s => s.STOP_NUMBER + ":" + s.USER_REFERENCE).ToArray());
+            return stops.DeliveryRouteStopLoad.Cast<RouteStopDataset.DeliveryRouteStopLoadRow>().Select(s => s.STOP_NUMBER + ":" + s.USER_REFERENCE).ToArray();
         }
 
         [Fact]
@@ -217,6 +228,13 @@ namespace AppDelivery.Tests
             DataGrid grid = Field<DataGrid>(_builder, "grdOrders");
             System.Data.DataView stops = (System.Data.DataView)grid.DataSource;
             grid.CurrentRowIndex = Enumerable.Range(0, stops.Count).First(i => stops[i]["USER_REFERENCE"].ToString() == order);
+            return true;
+        }
+
+        private bool SelectTab(string name)
+        {
+            TabControl tabs = Field<TabControl>(_builder, "tabRoute");
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(t => t.Text == name);
             return true;
         }
 

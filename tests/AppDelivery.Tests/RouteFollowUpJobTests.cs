@@ -60,6 +60,7 @@ namespace AppDelivery.Tests
         {
             // BuildGPX moves the current folder into the GPX folder.
             Environment.CurrentDirectory = _folder;
+            LicenseGpsDevice(Common.Configuration, false);
             foreach (string file in _files)
             {
                 File.Delete(file);
@@ -74,6 +75,9 @@ namespace AppDelivery.Tests
         {
             PlaceManifestTemplate();
             DeliverySnapshotUI main = OpenMainWindow();
+            // The completion writes the GPX file behind the GPS device licence check (the main
+            // window made the configuration that the builder reads).
+            LicenseGpsDevice(Common.Configuration, true);
             C1FlexGrid zones = Field<C1FlexGrid>(main, "grdOrders");
             CreateRoutesUI builder = null;
             RouteDetailsUI details = null;
@@ -118,6 +122,14 @@ namespace AppDelivery.Tests
             Assert.Equal(1, route.COMPLETE_IND);
             Assert.Equal("Sam Wheeler", route.DRIVER_NAME);
             Assert.Equal(new[] { "5001", "5002" }, StopsOf(route.ROUTE_ID));
+            // Truck Return of the day has the route with the driver and start mileage of the dialog.
+            WorkerReply truckReturn = new WorkerReply();
+            new TruckReturnWorker().LoadTruckReturn(NorthStore, Day, string.Empty, truckReturn.Callback);
+            Script.WaitFor(() => truckReturn.Data != null);
+            TruckReturnDataset.DeliveryTruckReturnLoadRow returned = ((TruckReturnDataset)truckReturn.Data[0])
+                .DeliveryTruckReturnLoad.Cast<TruckReturnDataset.DeliveryTruckReturnLoadRow>().Single(r => r.ROUTE_ID == route.ROUTE_ID);
+            Assert.Equal(2, returned.DRIVER_ID);
+            Assert.Equal(1200, returned.START_MILEAGE);
 
             string manifest = Printout("TRIP NUMBER: " + routeName);
             Assert.Contains("TRUCK DRIVER: 103, Sam Wheeler", manifest);
@@ -334,7 +346,7 @@ namespace AppDelivery.Tests
                 File.WriteAllText(file, "<gpx/>");
                 _files.Add(file);
             }
-            DeliverySnapshotUI main = OpenMainWindow();
+            DeliverySnapshotUI main = OpenMainWindow(true);
             ToolBar toolBar = Field<ToolBar>(main, "tlbDelivery");
             ToolBarButton gpsDevice = Field<ToolBarButton>(main, "tbbGPSDevice");
             bool shown = false;
@@ -342,7 +354,7 @@ namespace AppDelivery.Tests
             Script script = new Script()
                 .Then(() =>
                 {
-                    // The configuration shows the button: address verification and a GPS licence.
+                    // Behind the GPS device licence check the button is shown (address verification is on).
                     shown = toolBar.Buttons.Contains(gpsDevice);
                     ClickToolBar(main, toolBar.Buttons.IndexOf(gpsDevice));
                 })
@@ -374,11 +386,12 @@ namespace AppDelivery.Tests
 
         /// <summary>
         /// Opens the main window as StartApplication does once the licence check has passed, on the
-        /// test day and North Store.
+        /// test day and North Store; with gpsDeviceLicensed, behind the GPS device licence check too.
         /// </summary>
-        private static DeliverySnapshotUI OpenMainWindow()
+        private static DeliverySnapshotUI OpenMainWindow(bool gpsDeviceLicensed = false)
         {
             DeliverySnapshotUI main = new DeliverySnapshotUI();
+            LicenseGpsDevice(Field<object>(main, "_configDP"), gpsDeviceLicensed);
             main.IntializeForm();
             main.Show();
             ComboBox stores = Field<ComboBox>(main, "cboStoreId");
@@ -478,6 +491,15 @@ namespace AppDelivery.Tests
         private static T Open<T>() where T : Form
         {
             return Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+        }
+
+        /// <summary>
+        /// The test's own call that sets the program's GPS device licence flag (the value ConfigDP
+        /// read from IsGPSDeviceLicensed, which the service always refuses).
+        /// </summary>
+        private static void LicenseGpsDevice(object configuration, bool licensed)
+        {
+            typeof(ConfigDP).GetField("_gpsDeviceLicensed", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(configuration, licensed);
         }
 
         private static T Field<T>(object target, string name)

@@ -54,6 +54,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             txtInvoiceNo.Text = userReference.Trim();
             txtCurrentZone.Text = deliveryZoneCode.Trim();
 
+            // The window exists before the replies come, so that they are handed to it (the local service answers before ShowDialog has made it).
+            CreateHandle();
             // The zones load asynchronously and the combobox stays empty until LoadZoneCallback
             // runs, possibly on another thread.
             new ZoneCreationWorker().LoadZone( new AsynchronousCallback(LoadZoneCallback) );

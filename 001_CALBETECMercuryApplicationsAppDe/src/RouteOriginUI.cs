@@ -702,6 +702,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				DisableStore();
 				DisableAddressFields();
 			}
+			// The window exists before the replies come, so that they are handed to it (the local service answers before ShowDialog has made it).
+			CreateHandle();
 			// Stores load asynchronously, so the dialog may be shown before the combo holds real
 			// stores.
 			CommonWorker worker = new CommonWorker();

@@ -136,6 +136,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 this._routeName = routeName;
                 this._workerTruckReturn = new TruckReturnWorker();
                 DisableDialog();
+                // The window exists before the replies come, so that they are handed to it (the local service answers before ShowDialog has made it).
+                CreateHandle();
                 _workerTruckReturn.LoadTruckStop(_route, new AsynchronousCallback(LoadTruckStopCallback));
 
                 Common.Log.Write(LogLevel.INFO, "TruckStopDetails.cs: Dialog initialized.");
@@ -922,7 +924,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     {
                         TruckStopDataset truckStopData = (TruckStopDataset)data[0];
 
-                        if(this.grdRouteStops.InvokeRequired)
+                        // Mono answers InvokeRequired from the grid's own handle only (.NET asks its window).
+                        if(this.InvokeRequired)
                         {
                             UpdateDataSetDelegate PopulateGrid = new UpdateDataSetDelegate(this.PopulateGrid);
                             this.Invoke(PopulateGrid, new object[]{truckStopData});
@@ -1024,7 +1027,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 					{
 						NoteCodeDataset deliveryStatusData = (NoteCodeDataset)data[0];
 
-						if(this.cboDeliveryStatus.InvokeRequired)
+						// Mono answers InvokeRequired from the combo's own handle only (.NET asks its window).
+						if(this.InvokeRequired)
 						{
 							UpdateStatusDelegate PopulateStatus = new UpdateStatusDelegate(this.PopulateStatus);
 							this.Invoke(PopulateStatus, new object[]{deliveryStatusData});

@@ -172,6 +172,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 
                 _mapHelper = new MapViewHelper(axMappoint);
 
+                // The window exists before the replies come, so that they are handed to it (the local service answers before ShowDialog has made it).
+                CreateHandle();
                 // Load the main store first.
                 CommonWorker c = new CommonWorker();
                 // Requested before RefreshData because PopulateZones reads the main store details
@@ -2770,7 +2772,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 zones.DeliveryZoneLoad.CODEColumn.ColumnName);
 
             txtDeliveryCharge.DataBindings.Add("Text", zones.DeliveryZoneLoad,
-                zones.DeliveryZoneLoad.DELIVERY_CHARGESColumn.ColumnName);
+                zones.DeliveryZoneLoad.DELIVERY_CHARGESColumn.ColumnName).Parse += new ConvertEventHandler(txtDeliveryCharge_Parse);
 
             cboDeliveryTaxCode.DataBindings.Add("SelectedValue", zones.DeliveryZoneLoad,
                 zones.DeliveryZoneLoad.TAX_CODE_IDColumn.ColumnName);
@@ -2903,7 +2905,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 // the row. Column names come from _zones, since both tables are DeliveryZoneLoad
                 // tables with the same columns.
                 txtZoneCode.DataBindings.Add("Text", _newZoneRow, this._zones.DeliveryZoneLoad.CODEColumn.ColumnName);
-                txtDeliveryCharge.DataBindings.Add("Text", _newZoneRow, this._zones.DeliveryZoneLoad.DELIVERY_CHARGESColumn.ColumnName);
+                txtDeliveryCharge.DataBindings.Add("Text", _newZoneRow, this._zones.DeliveryZoneLoad.DELIVERY_CHARGESColumn.ColumnName).Parse += new ConvertEventHandler(txtDeliveryCharge_Parse);
 
                 cboDeliveryTaxCode.DataBindings.Add("SelectedValue", _newZoneRow,
                     _zones.DeliveryZoneLoad.TAX_CODE_IDColumn.ColumnName);
@@ -4331,6 +4333,17 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             }
 
             return (IsCanadianPostalCodeBool);
+        }
+
+        /// <summary>
+        /// An empty charge goes into the row as 0, as in EditZoneRow: Mono's binding keeps the focus in
+        /// a box whose text the row cannot take (.NET lets it go), so IsRowValid, which reads the box,
+        /// could not report the missing charge. The new zone's typed row refuses DBNull.
+        /// </summary>
+        private void txtDeliveryCharge_Parse(object sender, ConvertEventArgs e)
+        {
+            if (e.Value.ToString().Trim() == string.Empty)
+                e.Value = DELIVERY_CHARGE_ZERO;
         }
 
         /// <summary>

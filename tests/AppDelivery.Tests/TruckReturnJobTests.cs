@@ -179,6 +179,23 @@ namespace AppDelivery.Tests
         }
 
         [Fact]
+        public void TruckReturnDetails_OpenedTwice_ShowsTheRoutesStopsBothTimes()
+        {
+            string[] first = null;
+            string[] second = null;
+            AsUser(() =>
+            {
+                TruckReturnUI truckReturn = OpenTruckReturn();
+                first = ShownStops(truckReturn, 1, 3);
+                second = ShownStops(truckReturn, 1, 3);
+                Close(truckReturn);
+            });
+
+            Assert.Equal(new[] { "5101/1|Cy Moss", "5102/1|Di Fox" }, first);
+            Assert.Equal(first, second);
+        }
+
+        [Fact]
         public void FailedStop_RedeliveredOnALaterDate_ReachesTheServiceRescheduled()
         {
             DateTime redelivery = DateTime.Today.AddDays(3);
@@ -286,6 +303,25 @@ namespace AppDelivery.Tests
             Until(() => stopGrid.Enabled && stopGrid.Rows.Count == gridRows
                 && Field<ComboBox>(details, "cboDeliveryStatus").Items.Count > 0, "the stops of the route");
             return details;
+        }
+
+        /// <summary>
+        /// Opens the details of a route and closes them once their stops are drawn; the stops shown.
+        /// </summary>
+        private string[] ShownStops(TruckReturnUI truckReturn, int route, int gridRows)
+        {
+            TruckReturnStopsUI details = OpenDetails(truckReturn, route, gridRows);
+            C1FlexGrid stopGrid = Field<C1FlexGrid>(details, "grdRouteStops");
+            bool drawn = false;
+            OnWindow(() =>
+            {
+                stopGrid.Paint += (sender, e) => drawn = true;
+                stopGrid.Invalidate();
+            });
+            Until(() => drawn, "the stops to be drawn");
+            string[] stops = Rows(stopGrid, 2, 3);
+            CloseDetails(truckReturn, details);
+            return stops;
         }
 
         /// <summary>

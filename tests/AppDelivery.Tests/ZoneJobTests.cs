@@ -131,6 +131,36 @@ namespace AppDelivery.Tests
         }
 
         [Fact]
+        public void Zones_SaveWithTheDeliveryChargeEmptied_ShowsTheProgramsMessageAndSavesNothing()
+        {
+            string existingZone = null;
+            string newZone = null;
+            AsUser(() =>
+            {
+                ZoneCreationUI zones = OpenZones();
+                ChooseZone(zones, "Downtown (DT)");
+                Type(zones, "txtDeliveryCharge", "");
+                Click(zones, "cmdSave");
+                existingZone = ChargeError(zones);
+
+                Press(zones, "cmdCreateZone");
+                Answer("Yes");
+                Type(zones, "txtZoneName", "Riverside");
+                Type(zones, "txtDeliveryCharge", "");
+                Click(zones, "cmdSave");
+                newZone = ChargeError(zones);
+                Close(zones);
+            });
+
+            string message = Common.GetErrorDescription(ClientUIError.CreateZoneErrorDeliveryChargeEmpty);
+            Assert.Equal(message, existingZone);
+            Assert.Equal(message, newZone);
+            ZoneDataset.DeliveryZoneLoadRow[] loaded = LoadZones();
+            Assert.Equal(7.50m, loaded.Single(z => z.CODE == "DT").DELIVERY_CHARGES);
+            Assert.DoesNotContain(loaded, z => z.DELIVERY_ZONE_NAME == "Riverside");
+        }
+
+        [Fact]
         public void PostalCodes_AChosenCandidateIsAddedAndSaved_AnUnknownCodeIsRefusedWithTheServiceFault()
         {
             string[] offered = null;
@@ -271,6 +301,31 @@ namespace AppDelivery.Tests
             if (saved)
                 Answer("OK");
             Until(() => !zones.Visible, "the zones to close");
+        }
+
+        /// <summary>
+        /// The program's message at the charge, once the save has shown it.
+        /// </summary>
+        private string ChargeError(ZoneCreationUI zones)
+        {
+            Func<string> error = () => On(zones, () => Field<ErrorProvider>(zones, "zoneError").GetError(Field<Control>(zones, "txtDeliveryCharge")));
+            Until(() => error() != string.Empty, "the message at the charge");
+            return error();
+        }
+
+        /// <summary>
+        /// A click with the mouse, its press and release as the button gets them: the button takes
+        /// the focus first, and is not clicked when the focus cannot leave the box it is in.
+        /// </summary>
+        private void Click(Form form, string button)
+        {
+            Button control = Field<Button>(form, button);
+            Start(form, () =>
+            {
+                // WM_LBUTTONDOWN, then WM_LBUTTONUP, at (5, 5).
+                foreach (int message in new[] { 0x0201, 0x0202 })
+                    Invoke(control, "WndProc", Message.Create(control.Handle, message, (IntPtr)(message == 0x0201 ? 1 : 0), (IntPtr)0x50005));
+            });
         }
 
         private void Type(Form form, string box, string text)

@@ -13,6 +13,7 @@ using CALBETEC.Mercury.Applications.AppDelivery;
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
 using CALBETEC.Mercury.Common;
 using Xunit;
+using static AppDelivery.Tests.ProgramWindows;
 
 namespace AppDelivery.Tests
 {
@@ -308,31 +309,6 @@ namespace AppDelivery.Tests
             call(reply.Callback);
             Assert.True(reply.Wait().Success);
             return reply.Data;
-        }
-
-        /// <summary>
-        /// Lets the window's loads come back, until the condition holds.
-        /// </summary>
-        private static void WaitFor(Func<bool> condition, string what)
-        {
-            DateTime end = DateTime.Now + Timeout;
-            while (!condition())
-            {
-                Assert.True(DateTime.Now < end, "Timed out waiting for " + what + ".");
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            for (Type type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (field != null)
-                    return (T)field.GetValue(owner);
-            }
-            throw new MissingFieldException(owner.GetType().Name, name);
         }
     }
 }

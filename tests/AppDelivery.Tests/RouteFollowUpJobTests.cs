@@ -16,6 +16,7 @@ using CALBETEC.Mercury.Applications.AppDelivery;
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
 using CALBETEC.Mercury.Common;
 using Xunit;
+using static AppDelivery.Tests.ProgramWindows;
 
 namespace AppDelivery.Tests
 {
@@ -500,17 +501,6 @@ namespace AppDelivery.Tests
         private static void LicenseGpsDevice(object configuration, bool licensed)
         {
             typeof(ConfigDP).GetField("_gpsDeviceLicensed", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(configuration, licensed);
-        }
-
-        private static T Field<T>(object target, string name)
-        {
-            for (Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (field != null)
-                    return (T)field.GetValue(target);
-            }
-            throw new MissingFieldException(target.GetType().Name, name);
         }
 
         private static void Call(object target, string name, params object[] args)

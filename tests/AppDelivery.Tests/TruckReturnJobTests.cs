@@ -14,6 +14,7 @@ using CALBETEC.Mercury.Applications.AppDelivery;
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
 using CALBETEC.Mercury.Common;
 using Xunit;
+using static AppDelivery.Tests.ProgramWindows;
 
 namespace AppDelivery.Tests
 {
@@ -502,20 +503,6 @@ namespace AppDelivery.Tests
             return Field<Button>(_window, "cmdRefresh").Enabled;
         }
 
-        /// <summary>
-        /// Lets the window's loads come back, until the condition holds.
-        /// </summary>
-        private static void WaitFor(Func<bool> condition, string what)
-        {
-            DateTime end = DateTime.Now + Timeout;
-            while (!condition())
-            {
-                Assert.True(DateTime.Now < end, "Timed out waiting for " + what + ".");
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-        }
-
         #endregion
 
         #region Reading the service and the windows
@@ -542,47 +529,12 @@ namespace AppDelivery.Tests
         }
 
         /// <summary>
-        /// What a worker's load hands back, waited for while the windows' callbacks still come in.
-        /// </summary>
-        private static T Load<T>(Action<AsynchronousCallback> start)
-        {
-            WorkerReply reply = new WorkerReply();
-            start(reply.Callback);
-            WaitFor(() => reply.Data != null, "the service's answer");
-            Assert.True(reply.Success);
-            return (T)reply.Data[0];
-        }
-
-        /// <summary>
         /// The data rows of a grid, their cells of the columns joined by '|'.
         /// </summary>
         private string[] Rows(C1FlexGrid grid, params int[] cols)
         {
             return OnWindow(() => Enumerable.Range(1, grid.Rows.Count - 1)
                 .Select(r => string.Join("|", cols.Select(c => Convert.ToString(grid[r, c])))).ToArray());
-        }
-
-        private static object Invoke(object owner, string method, params object[] arguments)
-        {
-            for (Type type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                MethodInfo found = type.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-                    .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == arguments.Length);
-                if (found != null)
-                    return found.Invoke(owner, arguments);
-            }
-            throw new MissingMethodException(owner.GetType().Name, method);
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            for (Type type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (field != null)
-                    return (T)field.GetValue(owner);
-            }
-            throw new MissingFieldException(owner.GetType().Name, name);
         }
 
         #endregion

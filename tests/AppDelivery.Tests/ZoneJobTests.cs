@@ -14,6 +14,7 @@ using CALBETEC.Mercury.Applications.AppDelivery;
 using CALBETEC.Mercury.Applications.AppDelivery.DeliveryWebAPI;
 using CALBETEC.Mercury.Common;
 using Xunit;
+using static AppDelivery.Tests.ProgramWindows;
 
 namespace AppDelivery.Tests
 {
@@ -502,20 +503,6 @@ namespace AppDelivery.Tests
             return Field<Button>(_window, "cmdRefresh").Enabled;
         }
 
-        /// <summary>
-        /// Lets the main window's loads come back, until the condition holds.
-        /// </summary>
-        private static void WaitFor(Func<bool> condition, string what)
-        {
-            DateTime end = DateTime.Now + Timeout;
-            while (!condition())
-            {
-                Assert.True(DateTime.Now < end, "Timed out waiting for " + what + ".");
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-        }
-
         #endregion
 
         #region Reading the service and the windows
@@ -524,19 +511,6 @@ namespace AppDelivery.Tests
         {
             ZoneDataset data = Load<ZoneDataset>(reply => new ZoneCreationWorker().LoadZone(reply));
             return data.DeliveryZoneLoad.Cast<ZoneDataset.DeliveryZoneLoadRow>().ToArray();
-        }
-
-        /// <summary>
-        /// What a worker hands back, waited for while this thread's window messages come in
-        /// (the replies come back on the thread that asked, under Mono).
-        /// </summary>
-        private static T Load<T>(Action<AsynchronousCallback> start)
-        {
-            WorkerReply reply = new WorkerReply();
-            start(reply.Callback);
-            WaitFor(() => reply.Data != null, "the service's answer");
-            Assert.True(reply.Success);
-            return (T)reply.Data[0];
         }
 
         private static string Text(Form form, string control)
@@ -555,16 +529,6 @@ namespace AppDelivery.Tests
         private static object Property(object target, string name)
         {
             return target.GetType().GetProperty(name).GetValue(target, null);
-        }
-
-        private static T Field<T>(object target, string name)
-        {
-            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static object Invoke(object target, string method, params object[] arguments)
-        {
-            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, arguments);
         }
 
         #endregion

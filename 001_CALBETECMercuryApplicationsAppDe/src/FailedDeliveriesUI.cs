@@ -1120,10 +1120,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				// Initialize combo.
 				this.cboDeliveryStatus.Items.Clear();
 
-				// Populate combo.
+				// Populate combo. The binding selects the first status; when the grid has loaded
+				// first, that is no user's choice for its current order, so the handler is off.
+                this.cboDeliveryStatus.SelectedIndexChanged -= new System.EventHandler(this.cboDeliveryStatus_SelectedIndexChanged);
                 this.cboDeliveryStatus.DataSource = noteCodeData.DeliveryNoteCodeLoad;
                 this.cboDeliveryStatus.ValueMember = noteCodeData.DeliveryNoteCodeLoad.DELIVERY_STATUS_TYP_IDColumn.ColumnName;
                 this.cboDeliveryStatus.DisplayMember = noteCodeData.DeliveryNoteCodeLoad.DESCRIPTIONColumn.ColumnName;
+                this.cboDeliveryStatus.SelectedIndexChanged += new System.EventHandler(this.cboDeliveryStatus_SelectedIndexChanged);
 			}
 			catch (MercuryException mEx)
 			{
@@ -1243,8 +1246,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 // Get the deliveries from the grid
                 FailedOrderDataset.DeliveryFailedOrderLoadDataTable deliveryFailedOrderData = (FailedOrderDataset.DeliveryFailedOrderLoadDataTable)grdOrders.DataSource;
 
-			    // Same guard as the redelivery button. This handler can also fire while the combo
-			    // is being bound, before any row is selected.
+			    // Same guard as the redelivery button.
 			    if (deliveryFailedOrderData != null && cboDeliveryStatus.Items.Count > 0 && grdOrders.CurrentRowIndex >= 0)
 			    {
                     FailedOrderDataset.DeliveryFailedOrderLoadRow failedOrderRow =

@@ -622,7 +622,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 						Common.Log.Write(LogLevel.VERBOSE,"AddOrderUI: Adding the orders to the tab control...");
           
 						intSeqNo++;
-						_routeTabHelper.AddOrder(_tabRoute.SelectedIndex, row.INVOICE_NO.ToString(), intSeqNo);
+						_routeTabHelper.AddOrder(_tabRoute.SelectedIndex, row.USER_REFERENCE.ToString(), intSeqNo);
 						_ordersAdded = _ordersAdded + "," + row.USER_REFERENCE.Trim();
 
 						Common.Log.Write(LogLevel.VERBOSE,"AddOrderUI: Calling the PopulateList method in the RouteHelper...");

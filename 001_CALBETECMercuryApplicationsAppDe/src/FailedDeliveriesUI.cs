@@ -1054,7 +1054,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				FailedOrderDataset.DeliveryFailedOrderLoadDataTable deliveryFailedOrderData = failedOrderData.DeliveryFailedOrderLoad;
 
 				// Add icon column to datatable.
-				deliveryFailedOrderData.Columns.Add("ICON");
+				if (!deliveryFailedOrderData.Columns.Contains("ICON")) deliveryFailedOrderData.Columns.Add("ICON");
 
 				// Define table mapping.
 				dataGridTableStyle1.MappingName = deliveryFailedOrderData.TableName;

@@ -248,7 +248,15 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 						}
 						else 
 						{
-							_axMapPoint.ActiveMap.Union(zoneLocations).GoTo();
+							ArrayList drawnLocations = new ArrayList();
+							foreach (Location zoneLocation in zoneLocations)
+							{
+								if (zoneLocation != null)
+								{
+									drawnLocations.Add(zoneLocation);
+								}
+							}
+							_axMapPoint.ActiveMap.Union((Location[])drawnLocations.ToArray(typeof(Location))).GoTo();
 						}
 						// One zoom-out step after centering keeps the zone edges inside the view.
 						_axMapPoint.ActiveMap.ZoomOut();
@@ -1632,7 +1640,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			{
 				Common.Log.Write(LogLevel.Debug, "MapViewHelper: Printing the driving directions...");
 				_axMapPoint.ActiveMap.PrintOut(null, "Driving Directions", PRINT_NO_COPIES,
-					GeoPrintArea.geoPrintMap, GeoPrintQuality.geoPrintQualityNormal,
+					GeoPrintArea.geoPrintDirections, GeoPrintQuality.geoPrintQualityNormal,
 					GeoPrintOrientation.geoPrintLandscape, false, false, false, false);
 			}
 			catch (MercuryException me)
@@ -1754,9 +1762,9 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				string[] orders = invoiceList.ToString().Split(' ');
 				for(int iterator=0; iterator < orders.Length ; iterator++)
 				{
-					// An order is added when IndexOf returns 0 or -1, so a reference that starts
-					// the non-routed list is treated as not present.
-					if ((nonRoutedOrders.IndexOf(orders[iterator].Trim()) <= 0) && (!orders[iterator].Trim().Equals(String.Empty)))
+					// An order is added only when IndexOf returns -1, that is when the reference
+					// is not in the non-routed list.
+					if ((nonRoutedOrders.IndexOf(orders[iterator].Trim()) < 0) && (!orders[iterator].Trim().Equals(String.Empty)))
 					{
 						// StopList is copied into the list on each Add; reusing stopInfo depends
 						// on it being a value type.
@@ -1914,10 +1922,9 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				yMin = yCoor < yMin ? yCoor : yMin;
 			}
 
-			// The first vertex is not kept here; location still holds the last vertex, so the ring
-			// is closed by repeating that vertex, which is why the count written above is Count +
-			// 1.
-			CalcPos(_axMapPoint.ActiveMap, location, ref xCoor, ref yCoor);
+			// The ring is closed by repeating the first vertex, which is why the count written
+			// above is Count + 1.
+			CalcPos(_axMapPoint.ActiveMap, (Location)shapeVertices[0], ref xCoor, ref yCoor);
 			zoneMIFData.Append(Math.Round(yCoor, 6) + " " + Math.Round(xCoor, 6) + "\n");
 			zoneMIFData.Append("    Pen (1,1,0) \n");
 			zoneMIFData.Append("    Brush (2,10079385,16777215) \n");

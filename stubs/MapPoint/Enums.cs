@@ -47,7 +47,8 @@ namespace MapPoint
 	public enum GeoPrintArea
 	{
 		geoPrintFullPage = 1,
-		geoPrintMap = 2
+		geoPrintMap = 2,
+		geoPrintDirections = 3
 	}
 
 	public enum GeoPrintQuality

@@ -397,7 +397,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 		{
 			int row = this.HitTest(e.X,e.Y).Row;
 			int col = this.HitTest(e.X,e.Y).Column;
-			if(row>0)
+			if(row>0 && col>=0)
 			{
 				this._mouseDown = true;
 				// An editor that is already open is left alone and only the selection moves.

@@ -223,8 +223,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
         }
 
         /// <summary>
-        /// Same as the parameterless overload, but also raises ListBoxVisibleChangedEvent, which
-        /// throws if nobody has subscribed.
+        /// Same as the parameterless overload, but also raises ListBoxVisibleChangedEvent when
+        /// somebody has subscribed.
         /// </summary>
         private void GetSelectedItemsToTextBox(object sender, System.EventArgs e)
         {
@@ -250,7 +250,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 
             this.Height = INITIAL_CONTROL_SIZE;
 
-            ListBoxVisibleChangedEvent(this, e);
+            if (ListBoxVisibleChangedEvent != null)
+                ListBoxVisibleChangedEvent(this, e);
 
         }
         private void SetSelectedItems()
@@ -336,8 +337,9 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 lstItems.Visible = false;
             }
 
-            // Raised on both open and close; throws if no handler has been added.
-            ListBoxVisibleChangedEvent(this, e);
+            // Raised on both open and close, when a handler has been added.
+            if (ListBoxVisibleChangedEvent != null)
+                ListBoxVisibleChangedEvent(this, e);
 
             _showListBox = !_showListBox;
         }

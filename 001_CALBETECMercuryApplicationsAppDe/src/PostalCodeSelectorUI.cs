@@ -28,7 +28,9 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 		{
 			try
 			{
-				// Null when no row was clicked or the last click hit empty space.
+				// Prefer the row the list shows as selected, whether chosen by mouse or keyboard.
+				if (listViewPostalCode.SelectedItems.Count > 0)
+					_selectedItem = listViewPostalCode.SelectedItems[0];
 				if (_selectedItem != null) 
 				{
 					// Read the ListView item's value and exit.

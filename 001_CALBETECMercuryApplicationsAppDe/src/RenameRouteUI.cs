@@ -268,7 +268,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
         private void cmdOK_Click(object sender, System.EventArgs e)
         {
             string message = string.Empty;
-            if (txtRouteName.Text != string.Empty)
+            if (txtRouteName.Text.Trim() != string.Empty)
             {
                 Common.Log.Write(LogLevel.Debug, 
                     "RenameRouteUI: Calling the IsRouteExists method " +

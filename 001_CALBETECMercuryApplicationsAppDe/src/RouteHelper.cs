@@ -585,16 +585,16 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 						}
 					}
 				}
-				// If any stop still holds a number of 1000 or more, every row of the stop table is
-				// renumbered 1..n in STOP_NUMBER order, which keeps the relative order the
-				// optimiser set.
+				// If any stop still holds a number of 1000 or more, every stop of the table's default
+				// view, which is filtered to the current route, is renumbered 1..n in STOP_NUMBER
+				// order, which keeps the relative order the optimiser set.
 				string funnyStopsStrMatch = "STOP_NUMBER >= 1000";	//row dont exist in stopList
 				RouteStopDataset.DeliveryRouteStopLoadRow[] funnyStopNumberRow = (RouteStopDataset.DeliveryRouteStopLoadRow[])_routeStops.DeliveryRouteStopLoad.Select(funnyStopsStrMatch);
 				if( funnyStopNumberRow.Length > 0)
 				{
 					DataView sortedStopsView = _routeStops.DeliveryRouteStopLoad.DefaultView;
 					sortedStopsView.Sort = _routeStops.DeliveryRouteStopLoad.STOP_NUMBERColumn.ColumnName;
-					for(int i=1; i<= _routeStops.DeliveryRouteStopLoad.Count; i++)
+					for(int i=1; i<= sortedStopsView.Count; i++)
 					{
 						RouteStopDataset.DeliveryRouteStopLoadRow row = (RouteStopDataset.DeliveryRouteStopLoadRow)sortedStopsView[i-1].Row;
 						row.STOP_NUMBER = i;
@@ -1380,7 +1380,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 						string fileName = Drte.ROUTE_DATE.ToString("ddd") + "_" + Drte.ROUTE_DATE.ToString("MMMdd") + "_" + Drte.ROUTE_DATE.ToString("yyyy") + "_" + Drte.ROUTE_NAME + GPS_EXTENSION;
 						filePath = filePath+fileName;
                         
-						FileStream fs = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Write);
+						FileStream fs = new FileStream(filePath, FileMode.Create, FileAccess.Write);
 						StreamWriter m_streamWriter = new StreamWriter(fs);
 						try
 						{
@@ -1486,11 +1486,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			{
 				string errMsg = Common.GetErrorDescription(ClientComponentError.RouteHelperErrorDeleteStops);
 				Common.Log.Write(LogLevel.Debug, errMsg, me);
+				validData = false;
 			}
 			catch(Exception ex)
 			{
 				string errMsg = Common.GetErrorDescription(ClientComponentError.Unknown);
 				Common.Log.Write(LogLevel.Debug, errMsg, ex);
+				validData = false;
 			}
 
 			return validData;
@@ -1708,7 +1710,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 							// 6. Then "*reference*" is added on a new line of the cell and set in
 							// the "Free 3 of 9" font, where the asterisks mark the start and end
 							// of the barcode.
-							if(test.IndexOf("/") < 6)
+							if(test.IndexOf("/") > -1 && test.IndexOf("/") < 6)
 							{
 								int howMany = 0;
 								while(test.IndexOf("/") < 6)

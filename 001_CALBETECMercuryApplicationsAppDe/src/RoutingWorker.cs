@@ -723,8 +723,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService service = (DPService)ar.AsyncState;
-                Common.Log.Write(LogLevel.Debug, "RoutingWorker: Retrieving result from LoadOrderByZone() Delivery Web API method.");
-                Common.ReturnResults(service.EndLoadOrderByZone(ar), null, 0, this._methodCaller);
+                Common.Log.Write(LogLevel.Debug, "RoutingWorker: Retrieving result from LoadOrderByOrderList() Delivery Web API method.");
+                Common.ReturnResults(service.EndLoadOrderByOrderList(ar), null, 0, this._methodCaller);
             }
             catch (Exception ex)
             {

@@ -14,7 +14,6 @@ namespace AppDelivery.Tests
         [Fact]
         public void LoadOrderByOrderList_GivesTheListedOrdersOfTheDay()
         {
-            // The worker completes this call with EndLoadOrderByZone.
             WorkerReply orders = new WorkerReply();
             new RoutingWorker().LoadOrder(",2001,2003", new DateTime(2030, 5, 20), 0, false, orders.Callback);
             orders.Wait();

@@ -240,6 +240,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     {
                         orderNumberPos = 1;
                     }
+                    if(orderNumberPos >= orderNumberParsed.Length)
+                        continue;
                     //compare string to the order#  in the data 
                     if(scanResult == orderNumberParsed[orderNumberPos].ToString())
                     {
@@ -533,10 +535,10 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
         private void grdRouteStops_MouseUp(object sender, MouseEventArgs e)
         {
             int row = grdRouteStops.HitTest(e.X, e.Y).Row;
-            // The hit column is shifted down by one before it is compared with the COL_ constants,
-            // so a click on grid column 7 counts as COL_DELIV_STATUS (6). The row comes from
+            // The hit column is compared with the COL_ constants directly, so a click on grid
+            // column 6 counts as COL_DELIV_STATUS (6). The row comes from
             // CurrentRowIndex, not from the hit row.
-            int col = grdRouteStops.HitTest(e.X, e.Y).Column - 1;
+            int col = grdRouteStops.HitTest(e.X, e.Y).Column;
             if ((row >= 0) && (col >= 0))
             {
                 if (col == COL_DELIV_STATUS)  //combo Deliv Status... populate with cmb current value
@@ -696,7 +698,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 {
                     row.ClearErrors();                    
                     
-                    if(!row.IsDELIVERY_STATUS_TYP_IDNull())
+                    if(!row.IsDELIVERY_STATUS_TYP_IDNull() ||
+                        row[data.DELIVERY_STATUS_TYP_IDColumn, DataRowVersion.Original] != DBNull.Value)
                     {
                         int newDelStatusId = -1;
                         int oldDelStatusId = -1;
@@ -1460,7 +1463,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                             // With only a sale ID, rows match on the part of USER_REFERENCE before
                             // '/', so all lines of the sale are selected. "1234" matches "1234/1"
                             // and "1234/2".
-                            if (row.USER_REFERENCE.ToString().Substring(0,position).CompareTo(_saleID) == 0)
+                            if ((position < 0 ? row.USER_REFERENCE.ToString() : row.USER_REFERENCE.ToString().Substring(0,position)).CompareTo(_saleID) == 0)
                             {
                                 //row found, select row and the delivery status column
                                 ((C1.Win.C1FlexGrid.RowCol)(this.grdRouteStops.Rows[rCount])).Selected = true;

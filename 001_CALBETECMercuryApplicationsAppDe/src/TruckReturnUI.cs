@@ -234,9 +234,6 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			InitializeComponent();
 
 			_workerTruckReturn = new TruckReturnWorker();
-			// Nothing entered yet is invalid, so the dialog can be closed until a Save finds
-			// invalid data (TruckReturnUI_Closing cancels the close while this is false).
-			dataValid = true;
 
 			this.dtpDate.ValueChanged -= new System.EventHandler(this.dtpDate_ValueChanged);
 			this.dtpDate.Value = date;
@@ -1266,10 +1263,14 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                         dataValid = true;
 					}
 				}
+				else
+				{
+					dataValid = true;
+				}
 
 				// Closing goes ahead only when dataValid is true. Save sets it when validation
-				// passes or the user confirms, and the "No" answer above sets it too. Otherwise
-				// the close is cancelled and the dialog stays open.
+				// passes or the user confirms, and the "No" answer or having no changes sets it
+				// too. Otherwise the close is cancelled and the dialog stays open.
 				if (!dataValid)
 				{
 					e.Cancel = true;

@@ -97,15 +97,14 @@ namespace PopulateFloristMapDataConsole
                         _bRetry = false;
                         _count = 0;
                         _done = false;
-                        // Zone records are verified synchronously and each one calls the next
-                        // recursively, so normally the whole list is done before this loop is
-                        // reached. The loop takes over only after a record fails and sets
-                        // _gotoNext.
+                        // Zone records are verified synchronously. Each one, whether it succeeds
+                        // or fails, sets _gotoNext and this loop starts the next record.
                         PopulateCoordinates();
                         while (!_done)
                         {
                             if (_gotoNext)
                             {
+                                _gotoNext = false;
                                 PopulateCoordinates();
                             }
                         }
@@ -160,6 +159,7 @@ namespace PopulateFloristMapDataConsole
                         {
                             if (_gotoNext)
                             {
+                                _gotoNext = false;
                                 PopulateCoordinates();
                             }
                         }
@@ -273,8 +273,8 @@ namespace PopulateFloristMapDataConsole
 
                         if (_count < _AddressZoneList.FindAddresses.Rows.Count)
                         {                            
-                            // Each zone record adds one stack frame.
-                            PopulateCoordinates();
+                            // The wait loop in DoWorkConstructor starts the next record.
+                            _gotoNext = true;
                         }
                         else
                         {
@@ -328,6 +328,7 @@ namespace PopulateFloristMapDataConsole
         private void UpdateCoordinates(object sender, ValidateAddressCompletedEventArgs e)
         {
             bool _bUpdate = false;
+            int startCount = _count;
             AddressResult addressResult = new AddressResult();
             addressResult.AddressMatched = new MatchedAddress[30];
             
@@ -369,7 +370,7 @@ namespace PopulateFloristMapDataConsole
                 {
                     _dataAccesspointer.UpdateCoordinates(_floristRecord.MEMBER_NUMBER.ToString() , 
                         _floristRecord.LATITUDE.ToString () , 
-                        _floristRecord.LONGITUDE.ToString (), _floristRecord.ADDRESS.ToString());
+                        _floristRecord.LONGITUDE.ToString (), _floristRecord.IsADDRESSNull() ? "" : _floristRecord.ADDRESS);
                     System.Console.WriteLine("Address verified for shop {0}", _floristRecord.MEMBER_NUMBER.ToString());
                 }
                 else
@@ -396,9 +397,22 @@ namespace PopulateFloristMapDataConsole
                     _done = true;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                System.Console.WriteLine("Unable to update coordinates: {0}", ex.Message);
+                if (_count == startCount)
+                {
+                    _count++;
+                    _lastIndx++;
+                }
+                if (_count < _FloristList.GetEmptyFloristCoordinates.Rows.Count)
+                {
+                    _gotoNext = true;
+                }
+                else
+                {
+                    _done = true;
+                }
             }
         }
         #endregion

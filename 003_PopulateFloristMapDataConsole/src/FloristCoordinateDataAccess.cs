@@ -22,8 +22,8 @@ namespace PopulateFloristMapDataConsole
             try
             {
                 // Quotes and doubled backticks are stripped from ADDRESS here. UpdateCoordinates
-                // matches on the stored ADDRESS, so a stripped address that differs from the
-                // stored value updates no rows.
+                // matches on the stored ADDRESS or its stripped form, so a listed address still
+                // finds its row.
                 string sqlFet = "SELECT [STORE].[MEMBER_NUMBER],"+
                                 "replace(replace([STORE].[ADDRESS],'''',''),'``', '') as ADDRESS,"+
                                 "[CITY].[NAME],[STATE].[INITIALS],[STORE].[ZIP],[STORE].[LATITUDE],[STORE].[LONGITUDE] FROM " +
@@ -100,7 +100,7 @@ namespace PopulateFloristMapDataConsole
             {
                 // Matches on member number and address together, so every store row sharing both
                 // gets the same values. Success means the statement ran, not that a row changed.
-                string updateQuery = "UPDATE [CALBETEC].[STORE] SET [STORE].[LATITUDE] = '{0}' , [STORE].[LONGITUDE] = '{1}' WHERE [STORE].[MEMBER_NUMBER] = '{2}' AND [STORE].[ADDRESS] = '{3}'";
+                string updateQuery = "UPDATE [CALBETEC].[STORE] SET [STORE].[LATITUDE] = '{0}' , [STORE].[LONGITUDE] = '{1}' WHERE [STORE].[MEMBER_NUMBER] = '{2}' AND ([STORE].[ADDRESS] = '{3}' OR replace(replace([STORE].[ADDRESS],'''',''),'``', '') = '{3}')";
                 // Each value is quoted through SqlText before formatting, so an address such as
                 // O'Hare becomes O''Hare and stays one literal.
                 updateQuery = string.Format(updateQuery, SqlText(latitiude), SqlText(longitude), SqlText(memberCode), SqlText(address));

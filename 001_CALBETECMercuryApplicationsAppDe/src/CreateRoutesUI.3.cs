@@ -644,7 +644,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 						//add the order to the tab
 						Common.Log.Write(LogLevel.INFO, "AddOrderUI: Adding the orders to the tab control...");
 						stopNumber ++;
-						this._routeTabHelper.AddOrder(tabRoute.SelectedIndex, orderRow.INVOICE_NO.ToString(), stopNumber);
+						this._routeTabHelper.AddOrder(tabRoute.SelectedIndex, orderRow.USER_REFERENCE.ToString(), stopNumber);
 						// update the tab order
 						Common.Log.Write(LogLevel.INFO, "AddOrderUI: Calling the PopulateList method in the RouteHelper...");
 						this._routeTabHelper.PopulateList(tabRoute.SelectedIndex);

@@ -1321,8 +1321,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
         /// <summary>
         /// Binds a freshly loaded or returned dataset. It adds the display-only ICON column, fills
         /// default times, accepts the changes, rebinds, sets the icons and preselects the requested
-        /// order. The table must not already hold an ICON column, since Columns.Add rejects a
-        /// duplicate name.
+        /// order. A dataset returned by a save already holds the ICON column, which is kept.
         /// </summary>
         private void PopulateGrid(TruckStopDataset truckStopData)
 		{
@@ -1334,7 +1333,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 				TruckStopDataset.DeliveryTruckStopLoadDataTable deliveryData =
 					truckStopData.DeliveryTruckStopLoad;
 
-				deliveryData.Columns.Add("ICON");
+				if (!deliveryData.Columns.Contains("ICON")) deliveryData.Columns.Add("ICON");
                 
 
                 deliveryData.DefaultView.AllowEdit = true;

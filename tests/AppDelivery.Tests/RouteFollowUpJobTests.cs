@@ -83,6 +83,7 @@ namespace AppDelivery.Tests
             CreateRoutesUI builder = null;
             RouteDetailsUI details = null;
             string routeName = null;
+            string gpx = null;
 
             Script script = new Script()
                 .Then(() =>
@@ -99,6 +100,11 @@ namespace AppDelivery.Tests
                 .When(() => Stops(builder).Length == 2, () =>
                 {
                     routeName = Field<TabControl>(builder, "tabRoute").SelectedTab.Text;
+                    // The route's GPX file of an earlier completion, longer than the new one.
+                    gpx = Path.Combine(Application.StartupPath, "GPSdata", "Sam Wheeler", "Mon_Jul01_2030_" + routeName + ".gpx");
+                    _files.Add(gpx);
+                    Directory.CreateDirectory(Path.GetDirectoryName(gpx));
+                    File.WriteAllText(gpx, new string('x', 10000));
                     Field<Button>(builder, "cmdPrintMap").PerformClick();
                 })
                 .Answer("OK")
@@ -114,8 +120,6 @@ namespace AppDelivery.Tests
                 // The builder closes once every route is complete.
                 .WhenSettled(() => Open<CreateRoutesUI>() == null && Field<Button>(main, "cmdRefresh").Enabled, () => main.Close());
             script.Run();
-            string gpx = Path.Combine(Application.StartupPath, "GPSdata", "Sam Wheeler", "Mon_Jul01_2030_" + routeName + ".gpx");
-            _files.Add(gpx);
 
             Assert.Equal(new[] { Common.GetMessageDescription(ClientUIMessage.CreateRoutePrintedMap) }, script.Messages);
             Assert.Empty(script.Unexpected);
@@ -141,6 +145,7 @@ namespace AppDelivery.Tests
             Assert.Contains("TOTAL ZONES: 1    TOTAL ORDERS: 2    TOTAL STOPS: 2", manifest);
 
             string track = File.ReadAllText(gpx);
+            Assert.EndsWith("</gpx>", track.TrimEnd());
             Assert.Contains("<rtept lat=\"39.6601\" lon=\"-70.2501\">", track);
             Assert.Contains("<name>2-Bo Park on 8 PIER RD</name>", track);
         }

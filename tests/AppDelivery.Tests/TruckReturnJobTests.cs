@@ -87,13 +87,14 @@ namespace AppDelivery.Tests
                 // Route, driver, start mileage.
                 routes = Rows(grid, 1, 2, 5);
 
-                // The sale id of Route B's order, then Enter: the one route found opens its stops.
+                // The sale id of Route B's first order, then Enter: the one route found opens its
+                // stops, the bare sale 5105 among them.
                 TextBox orderNumber = Field<TextBox>(truckReturn, "txtorderNumber");
                 OnWindow(() => orderNumber.Text = "5103");
                 Start(() => Invoke(truckReturn, "txtorderNumber_KeyPress", orderNumber, new KeyPressEventArgs('\r')));
                 TruckReturnStopsUI details = Opened<TruckReturnStopsUI>();
                 C1FlexGrid stopGrid = Field<C1FlexGrid>(details, "grdRouteStops");
-                Until(() => stopGrid.Enabled && stopGrid.Rows.Count == 2 && Field<ComboBox>(details, "cboDeliveryStatus").Items.Count > 0, "the stops of Route B");
+                Until(() => stopGrid.Enabled && stopGrid.Rows.Count == 3 && Field<ComboBox>(details, "cboDeliveryStatus").Items.Count > 0, "the stops of Route B");
                 stops = Rows(stopGrid, 2, 3);
                 selectedStop = OnWindow(() => Convert.ToString(stopGrid[stopGrid.RowSel, 2]));
                 CloseDetails(truckReturn, details);
@@ -102,7 +103,7 @@ namespace AppDelivery.Tests
             });
 
             Assert.Equal(new[] { "Route A|Ann Driver|500", "Route B|Bo Courier|900", "Route C|Ann Driver|1200" }, routes);
-            Assert.Equal(new[] { "5103/1|Ed Lane" }, stops);
+            Assert.Equal(new[] { "5103/1|Ed Lane", "5105|Ivy Park" }, stops);
             Assert.Equal("5103/1", selectedStop);
         }
 

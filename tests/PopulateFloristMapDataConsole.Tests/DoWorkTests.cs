@@ -127,6 +127,8 @@ namespace PopulateFloristMapDataConsole.Tests
             // Any mode other than 1, 2 and 3 runs the zones and then the florists.
             WriteDatabases(
                 "INSERT INTO STORE VALUES ('100', '00', 'R', '9 Unknown Way', 4, NULL, NULL, NULL);" +
+                // A store without an address is still matched by its postal code.
+                "INSERT INTO STORE VALUES ('150', '00', 'R', NULL, 1, '99501', NULL, NULL);" +
                 "INSERT INTO STORE VALUES ('200', '00', 'R', '2 Oak Ave', 2, '80202', NULL, NULL);",
                 "INSERT INTO ADDRESS VALUES (1, 'H', '9 Unknown Way', 4, 1, '', 0, NULL, NULL);" +
                 "INSERT INTO ADDRESS VALUES (2, 'H', '1 Main St', 1, 1, '99501', 0, NULL, NULL);");

@@ -22,7 +22,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 		/// Editable column chosen on the previous Tab; getting the same column twice in a row moves
 		/// focus out of the grid.
 		/// </summary>
-		private int _lastSelectSel = 0;//for bug 4563
+		private int _lastSelectSel = 0;
         /// <summary>
         /// This DataGrid is never shown; it only holds the TableStyles that drive column names,
         /// order, width and editors.
@@ -36,7 +36,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			this.AllowDragging = C1.Win.C1FlexGrid.AllowDraggingEnum.None;
 			this.GotFocus += new System.EventHandler(this.MercuryFlexGridBase_GotFocus);
 			this.LostFocus += new System.EventHandler(this.MercuryFlexGridBase_LostFocus);
-			this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.MercuryFlexGridBase_MouseDown);//bug 4715
+			this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.MercuryFlexGridBase_MouseDown);
 		}
 
 
@@ -92,7 +92,6 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                     this.DataSource = (DataTable)table;
                     foreach (Column c in Cols)
                     {
-                        //Bug 4690:Fix to make the editing good
                         if (!_nameList.Contains(c.Name))
                         {
                             // Columns without a style are hidden and made read-only instead of
@@ -101,7 +100,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                             c.AllowEditing = false;
                         }
                         else
-                        {   // ******** bug 4319 ***********
+                        {
                             // Width is the larger of caption length times font points and an equal
                             // share of the grid, e.g. a 10-char caption at 9 pt gives 90, against
                             // 600/4=150, so 150.
@@ -167,14 +166,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 		{
 			foreach(Column c in this.Cols)
 			{
-				//Bug 4690: Fix to make the editing good
 				if(!_nameList.Contains(c.Name))
 				{
 					c.Width = 0;
 					c.AllowEditing=false;
 				}
 				else
-				{	// ******** bug 4319 ***********
+				{
 					c.Width = 
 						(c.Caption.Length * (this.Font.SizeInPoints) > (this.Width /this._nameList.Count))
 						? Convert.ToInt32(c.Caption.Length*( this.Font.SizeInPoints)) : (this.Width /this._nameList.Count);
@@ -190,7 +188,6 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             DataColumn col;
 			foreach(DataGridColumnStyle style in _dataGrid.TableStyles[0].GridColumnStyles)
 			{
-				//Fix to Fix Bug 4553
 				if(style.MappingName != null && style.MappingName.Length >0)
 				{
 					col = table.Columns[style.HeaderText];
@@ -271,7 +268,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 						{
 							// The same target twice in a row means Tab is cycling on one cell, so
 							// focus leaves the grid.
-							if(_lastSelectSel == nextIndex[1])//for bug 4563
+							if(_lastSelectSel == nextIndex[1])
 							{
 								_lastSelectSel = 0;
 								this.GetNextControl(this,true).Select();
@@ -334,7 +331,6 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			nextColumn++;
             if (Rows.Count-1 < row)
             {
-                //fix the bug 4563
                 return new int[] { -1, -1 };
             }
             while (nextColumn < Cols.Count)
@@ -356,7 +352,6 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 			{
 				if (column == 1)
 				{
-                    //fix the bug 4563
                     return new int[] { -1, -1 };
 				}
 				else
@@ -370,7 +365,6 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 
 		private void MercuryFlexGridBase_GotFocus(object sender, System.EventArgs e)
 		{
-			//bug 4530
 			if(this._hasFocus==false)
 			{
 				// Focus from the keyboard starts editing the first editable cell; a click sets
@@ -418,8 +412,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 
 		private void MercuryFlexGridBase_LostFocus(object sender, System.EventArgs e)
 		{
-			this._mouseDown=false;//bug 4530
-			this._hasFocus = false; //bug 4530
+			this._mouseDown=false;
+			this._hasFocus = false;
 		}
 	}
 }

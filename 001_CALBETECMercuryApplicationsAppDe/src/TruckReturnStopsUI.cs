@@ -1449,7 +1449,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                                 ((C1.Win.C1FlexGrid.RowCol)(this.grdRouteStops.Rows[rCount])).Selected = true;
                                 if (!firstSelection)
                                 {
-                                    this.grdRouteStops.Select(rCount, 6);
+                                    this.grdRouteStops.Select(rCount, COL_DELIV_STATUS);
                                     firstSelection = true;
                                 }
                       
@@ -1468,7 +1468,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                                 ((C1.Win.C1FlexGrid.RowCol)(this.grdRouteStops.Rows[rCount])).Selected = true;
                                 if (!firstSelection)
                                 {
-                                    this.grdRouteStops.Select(rCount, 6);
+                                    this.grdRouteStops.Select(rCount, COL_DELIV_STATUS);
                                     firstSelection = true;
                                 }
                       

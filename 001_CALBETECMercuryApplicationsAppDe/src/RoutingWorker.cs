@@ -35,7 +35,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             {
                 // The same shared proxy instance from Common is used for every request.
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadZoneCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadZoneCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
@@ -43,7 +43,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadZoneByID() Delivery Web API method.");
                 // The proxy itself is passed as the async state, so the completion callback can
                 // cast it back and call the matching End method on the same instance.
-                webservice.BeginLoadZoneByID(zones.ToArray(), waserCallback, webservice);
+                webservice.BeginLoadZoneByID(zones.ToArray(), asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -68,13 +68,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadOrderByZoneCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadOrderByZoneCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadOrderByZone() Delivery Web API method.");
-                webservice.BeginLoadOrderByZone(zones.ToArray(), deliveryDate, storeId, designOrders, priorityIDList, waserCallback, webservice);
+                webservice.BeginLoadOrderByZone(zones.ToArray(), deliveryDate, storeId, designOrders, priorityIDList, asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -98,13 +98,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadOrderByOrderListCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadOrderByOrderListCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadOrderByOrderList() Delivery Web API method.");
-                webservice.BeginLoadOrderByOrderList(orders, deliveryDate, storeId, designOrders, waserCallback, webservice);
+                webservice.BeginLoadOrderByOrderList(orders, deliveryDate, storeId, designOrders, asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -129,13 +129,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadOrderAllStoreCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadOrderAllStoreCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadOrderByZone() Delivery Web API method.");
-                webservice.BeginLoadOrderAllStore(zones.ToArray(), deliveryDate, designOrders, priorityIDList, waserCallback, webservice);
+                webservice.BeginLoadOrderAllStore(zones.ToArray(), deliveryDate, designOrders, priorityIDList, asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -159,13 +159,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadOrderByRoutesCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadOrderByRoutesCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadOrderByRoutes() Delivery Web API method.");
-                webservice.BeginLoadOrderByRoutes(routeList.ToArray(), deliveryDate, storeId, waserCallback, webservice);
+                webservice.BeginLoadOrderByRoutes(routeList.ToArray(), deliveryDate, storeId, asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -190,14 +190,14 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadOrderCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadOrderCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadOrder() Delivery Web API method.");
                 // Trimming happens here on the client, before the value is sent.
-                webservice.BeginLoadOrder(deliveryDate, storeId, orderId.Trim(), waserCallback, webservice);
+                webservice.BeginLoadOrder(deliveryDate, storeId, orderId.Trim(), asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -222,7 +222,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadOrderByZonesAndRoutesCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadOrderByZonesAndRoutesCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
@@ -232,7 +232,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                   deliveryDate,
                   storeId,
                   routeList.ToArray(),
-                  waserCallback, webservice);
+                  asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -256,13 +256,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadItemsCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadItemsCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadItems() Delivery Web API method.");
-                webservice.BeginLoadItems(invoiceList.ToArray(), waserCallback, webservice);
+                webservice.BeginLoadItems(invoiceList.ToArray(), asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -286,13 +286,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadRouteCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadRouteCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadRoute() Delivery Web API method.");
-                webservice.BeginLoadRoute(routes.ToArray(), waserCallback, webservice);
+                webservice.BeginLoadRoute(routes.ToArray(), asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -316,13 +316,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadRouteCompleteCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadRouteCompleteCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadRouteCompleted() Delivery Web API method.");
-                webservice.BeginLoadCompletedRoutes(routes.ToArray(), completeInd, waserCallback, webservice);
+                webservice.BeginLoadCompletedRoutes(routes.ToArray(), completeInd, asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -346,13 +346,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadRouteByStoreCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadRouteByStoreCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadCompletedRoutes() Delivery Web API method.");
-                webservice.BeginLoadRouteByStore(storeId, deliveryDate, waserCallback, webservice);
+                webservice.BeginLoadRouteByStore(storeId, deliveryDate, asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -376,13 +376,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadSavedRouteSummaryCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadSavedRouteSummaryCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadSavedRouteSummary() Delivery Web API method.");
-                webservice.BeginLoadSavedRouteSummary(storeID, date, orderNumber, waserCallback, webservice);
+                webservice.BeginLoadSavedRouteSummary(storeID, date, orderNumber, asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -406,13 +406,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadInProgressRouteSummaryCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadInProgressRouteSummaryCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadInProgressRouteSummary() Delivery Web API method.");
-                webservice.BeginLoadInProgressRouteSummary(storeID, date, waserCallback, webservice);
+                webservice.BeginLoadInProgressRouteSummary(storeID, date, asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -436,13 +436,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadStopCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadStopCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadStop() Delivery Web API method.");
-                webservice.BeginLoadStop(routes.ToArray(), waserCallback, webservice);
+                webservice.BeginLoadStop(routes.ToArray(), asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -466,13 +466,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadDriverCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadDriverCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadDriver() Delivery Web API method.");
-                webservice.BeginLoadDriver(waserCallback, webservice);
+                webservice.BeginLoadDriver(asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -493,13 +493,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadTruckCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadTruckCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadTruck() Delivery Web API method.");
-                webservice.BeginLoadTruck(waserCallback, webservice);
+                webservice.BeginLoadTruck(asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -520,13 +520,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadRemoteDevicesCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadRemoteDevicesCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadRemoteDevices() Delivery Web API method.");
-                webservice.BeginLoadRemoteDevices(waserCallback, webservice);
+                webservice.BeginLoadRemoteDevices(asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -551,13 +551,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.IsRouteExistsCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.IsRouteExistsCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling IsRouteExists() Delivery Web API method.");
-                webservice.BeginIsRouteExists(deliveryDate, routeName, waserCallback, webservice);
+                webservice.BeginIsRouteExists(deliveryDate, routeName, asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -582,13 +582,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.SaveRouteCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.SaveRouteCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling SaveRoute() Delivery Web API method.");
-                webservice.BeginSaveRoute(routes, stops, overWrite, waserCallback, webservice);
+                webservice.BeginSaveRoute(routes, stops, overWrite, asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -613,13 +613,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService  webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.ModifyRouteAndTicketStatusCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.ModifyRouteAndTicketStatusCallback);
                    //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                         //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling ModifyRouteAndTicketStatus() Delivery Web API method.");
-                webservice.BeginModifyRouteAndTicketStatus(routeID, modifyData, waserCallback, webservice);
+                webservice.BeginModifyRouteAndTicketStatus(routeID, modifyData, asyncCallback, webservice);
             }
             catch (MercuryException es)
             {
@@ -644,13 +644,13 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             try
             {
                 DPService webservice = Common.DeliveryWebAPI;
-                AsyncCallback waserCallback = new AsyncCallback(this.LoadGPSDataCallback);
+                AsyncCallback asyncCallback = new AsyncCallback(this.LoadGPSDataCallback);
                 //store off the callback until the call back method is called
                 _methodCaller = callback;
 
                 //call the service
                 Common.Log.Write(LogLevel.Debug, "RoutingWorker: Calling LoadGPSData() Delivery Web API method.");
-                webservice.BeginLoadGPSData(routes.ToArray(), waserCallback, webservice);
+                webservice.BeginLoadGPSData(routes.ToArray(), asyncCallback, webservice);
             }
             catch (MercuryException es)
             {

@@ -467,7 +467,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 		{	
 			try 
 			{
-                System.Collections.ArrayList serviceErrors = new System.Collections.ArrayList();
+                System.Collections.ArrayList postalCodeList = new System.Collections.ArrayList();
                 object[] cityState = new object[NUMBER_OF_CITY_STATES];
 
 				// Get the state from the IAsyncResult object.
@@ -479,9 +479,9 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                 // The postal-code results are copied into an ArrayList, which reaches the UI
                 // callback as a single data item.
                 for(int i = 0; i < cityState.Length; i++)
-                    serviceErrors.Add(cityState[i]);
+                    postalCodeList.Add(cityState[i]);
 
-                _methodCaller(true, new AsynchronousError(), serviceErrors);
+                _methodCaller(true, new AsynchronousError(), postalCodeList);
 			}
 			catch (System.Web.Services.Protocols.SoapException soapEx)
 			{

@@ -89,7 +89,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                             _nameList.Add(col.ColumnName);
                         }
                     }
-                    this.DataSource = (DataTable)table;
+                    this.DataSource = table;
                     foreach (Column c in Cols)
                     {
                         if (!_nameList.Contains(c.Name))

@@ -1703,7 +1703,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 
 							//THIS IS THE ROW FOR THE BARCODE
 							int testCount = 0;
-							string test = routeTempRow.USER_REFERENCE.ToString().Replace("\n","").ToString();
+							string test = routeTempRow.USER_REFERENCE.Replace("\n","");
 							wkSheet.get_Range(strPrintRow,strPrintRow).Value2 = test;
 
 							// The reference is padded with leading zeros until "/" sits at index

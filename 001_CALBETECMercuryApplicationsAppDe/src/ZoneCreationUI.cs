@@ -3652,8 +3652,9 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 
                 DialogResult result = Common.DisplayMessageBox(this, message, Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 
-                // Yes keeps the address as typed, with VERIFIED_IND 0, and returns true. No
-                // returns false, and cmdSave then shows the address tab.
+                // Yes keeps the address as typed, with its verified flag (VERIFIED_IND or
+                // POOL_VERIFIED_IND) 0, and returns true. No returns false, and cmdSave then shows
+                // the address tab.
                 if (result == DialogResult.Yes)
                 {
                     if (_newZoneRow.IsCOUNTRY_NAMENull())
@@ -3661,7 +3662,10 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
                         _newZoneRow.COUNTRY_NAME = string.Empty;
                     }
                     
-                    _newZoneRow.VERIFIED_IND = 0;
+                    if (isPoolAddress)
+                        _newZoneRow.POOL_VERIFIED_IND = 0;
+                    else
+                        _newZoneRow.VERIFIED_IND = 0;
                     returnValue = true;
                     _newZoneRow.EndEdit();
                 }

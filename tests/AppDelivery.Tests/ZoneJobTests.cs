@@ -79,6 +79,7 @@ namespace AppDelivery.Tests
             string nameError = null;
             string[] cities = null;
             string[] candidates = null;
+            string pool = null;
             string saved = null;
             AsUser(() =>
             {
@@ -97,6 +98,12 @@ namespace AppDelivery.Tests
                 Type(zones, "txtDeliveryCharge", "6.50");
                 Type(zones, "txtStreet", "1 Capitol");
                 Type(zones, "txtPostalCode", "62701");
+                // A pool zone: the user takes none of the addresses found for its pool address,
+                // and keeps it as typed.
+                Choose(zones, "cboDeliveryType", "Pool");
+                On(zones, () => Field<TabControl>(zones, "tabZoneInfo").SelectedTab = Field<TabPage>(zones, "tpgPoolAddress"));
+                Type(zones, "txtPoolStreet", "9 NOWHERE RD");
+                Type(zones, "txtPoolPostalCode", "62703");
                 Press(zones, "cmdSave");
                 Until(() => On(zones, () => Field<Button>(zones, "cmdSave").Enabled), "the refused save");
                 nameError = On(zones, () => Field<ErrorProvider>(zones, "zoneError").GetError(Field<Control>(zones, "txtZoneName")));
@@ -115,6 +122,10 @@ namespace AppDelivery.Tests
                 candidates = On(address, () => ((DataTable)matches.DataSource).Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1]).ToArray());
                 PressItem(address, "grdMatches_MouseDown", matches, On(address, () => matches.GetCellBounds(Array.IndexOf(candidates, "1 CAPITOL AVE|SPRINGFIELD"), 0)));
                 Press(address, "cmdOK");
+                Until(() => !address.Visible, "the address choice to close");
+                AddressVerificationUI poolAddress = Opened<AddressVerificationUI>();
+                Press(poolAddress, "cmdClose");
+                pool = Answer("Yes");
                 saved = Answer("OK");
                 Close(zones);
             });
@@ -124,11 +135,13 @@ namespace AppDelivery.Tests
             Assert.Equal(Common.GetErrorDescription(ClientUIError.CreateZoneErrorInvalidZoneName), nameError);
             Assert.Equal(new[] { "SPRINGFIELD|62701", "LELAND GROVE|62701" }, cities);
             Assert.Equal(new[] { "1 CAPITOL AVE|SPRINGFIELD", "2 GROVE LN|LELAND GROVE", "3 OAK ST|SPRINGFIELD" }, candidates);
+            Assert.Equal(Common.GetErrorDescription(ClientUIError.CreateZoneErrorPoolAddressVerificationFailedMsg), pool);
             Assert.Equal(Common.GetErrorDescription(ClientUIError.CreateZoneSuccessfullySaved), saved);
             ZoneDataset.DeliveryZoneLoadRow zone = LoadZones().Single(z => z.DELIVERY_ZONE_NAME == "Capitol Area");
             Assert.Equal("Capitol Area (CA)|1|2|6.50|1 CAPITOL AVE|SPRINGFIELD|IL|62701|39.8003|-89.6549|1",
                 string.Join("|", zone.ZONENAMECODE, zone.ZONE_TYP_ID, zone.TAX_CODE_ID, zone.DELIVERY_CHARGES, zone.ADDRESS, zone.CITY_NAME,
                     zone.STATE_NAME, zone.POSTAL_CODE, zone.LATITUDE, zone.LONGITUDE, zone.VERIFIED_IND));
+            Assert.Equal("9 NOWHERE RD|0", zone.POOL_ADDRESS + "|" + zone.POOL_VERIFIED_IND);
         }
 
         [Fact]

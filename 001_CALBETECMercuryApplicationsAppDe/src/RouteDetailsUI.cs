@@ -722,13 +722,14 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
             (e.KeyCode == System.Windows.Forms.Keys.Shift))
             return;
       int index;
+      bool driverChanged = false;
       string actualText;
       ComboBox box = (ComboBox)sender;
       actualText = box.Text;
       if (actualText == "")
         return;
-      // The handler is detached while a typed match is selected, so picking a driver by typing
-      // neither updates the download-to-phone box nor shows the pending-route warning.
+      // The handler is detached while a typed match is selected, and runs once below when the
+      // typed name picks another driver, as a pick from the list does.
       this.cboDriverName.SelectedIndexChanged -= new System.EventHandler(this.cboDriverName_SelectedIndexChanged);  
       index = box.FindString(actualText);
       if (index > -1)
@@ -736,6 +737,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
         System.Data.DataRowView rowView = (DataRowView)cboDriverName.Items[index];
         DeliveryWebAPI.DriverEmpDataset.DeliveryDriverLoadRow row = (DeliveryWebAPI.DriverEmpDataset.DeliveryDriverLoadRow)rowView.Row;
         string match = row.NAME;
+        driverChanged = box.SelectedIndex != index;
         box.SelectedIndex = index;
         // The typed part stays and the rest of the name is highlighted, so the next key replaces
         // only the completion. For example, two letters typed against a ten-letter name give start
@@ -744,6 +746,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
         box.SelectionLength = match.Length;
       }
       this.cboDriverName.SelectedIndexChanged += new System.EventHandler(this.cboDriverName_SelectedIndexChanged);
+      if (driverChanged)
+        cboDriverName_SelectedIndexChanged(box, EventArgs.Empty);
     
     }
     

@@ -84,6 +84,7 @@ namespace AppDelivery.Tests
             RouteDetailsUI details = null;
             string routeName = null;
             string gpx = null;
+            string typedDriverPhone = null;
 
             Script script = new Script()
                 .Then(() =>
@@ -112,6 +113,11 @@ namespace AppDelivery.Tests
                 .When(() => (details = Open<RouteDetailsUI>()) != null && Field<ComboBox>(details, "cboDriverName").Items.Count > 0, () =>
                 {
                     ComboBox drivers = Field<ComboBox>(details, "cboDriverName");
+                    // A driver without a phone, chosen by typing the start of the name.
+                    drivers.Text = "Lee";
+                    Invoke(details, "cboDriverName_KeyUp", drivers, new KeyEventArgs(Keys.E));
+                    CheckBox phone = Field<CheckBox>(details, "chkDownloadToPhone");
+                    typedDriverPhone = drivers.Text + "|" + phone.Enabled + "|" + phone.Checked;
                     drivers.SelectedIndex = drivers.FindStringExact("Sam Wheeler");
                     Field<TextBox>(details, "txtStartMileage").Text = "1200";
                     Field<CheckBox>(details, "chkPrintManifest").Checked = true;
@@ -123,6 +129,7 @@ namespace AppDelivery.Tests
 
             Assert.Equal(new[] { Common.GetMessageDescription(ClientUIMessage.CreateRoutePrintedMap) }, script.Messages);
             Assert.Empty(script.Unexpected);
+            Assert.Equal("Lee Walker|False|False", typedDriverPhone);
             RouteDataset.DeliveryRouteLoadRow route = Routes().DeliveryRouteLoad.Cast<RouteDataset.DeliveryRouteLoadRow>().Single(r => r.ROUTE_NAME == routeName);
             Assert.Equal(1, route.COMPLETE_IND);
             Assert.Equal("Sam Wheeler", route.DRIVER_NAME);

@@ -248,9 +248,8 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 		{
 			try
 			{
-				// index is never reset between rows or zones, so the insert position for a later
-				// row includes counts from earlier rows and other zones. If it exceeds the zone's
-				// child count, the order is appended to the zone.
+				// index is counted again for each row: the orders of its zone with a lower
+				// priority, which the row goes after.
 				int index = 0;
 
 				_treeView.BeginUpdate();
@@ -274,6 +273,7 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
 						if (row.DELIVERY_ZONE_ID.ToString() == _treeView.Nodes[i].Tag.ToString())
 						{
 							bool orderFound = false;
+							index = 0;
 							
 							// For inserting items at proper position.
 							foreach(TreeNode node in _treeView.Nodes[i].Nodes)

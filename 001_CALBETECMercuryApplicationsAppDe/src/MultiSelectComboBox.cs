@@ -122,12 +122,12 @@ namespace CALBETEC.Mercury.Applications.AppDelivery
         public ArrayList AllItems
         {
             get { return _allItems; }
-            // The list box is only appended to, so Clear() should come first when the items are
-            // replaced.
+            // The list box rows are replaced with the IDs, so that row and ID stay aligned.
             set
             {
                 _allItems = value;
                 _alItemIDs.Clear();
+                lstItems.Items.Clear();
                 foreach (SingleMultiSelectComboBoxItem oItem in _allItems)
                 {
                     // Items with a null description are skipped in both lists, which keeps list

@@ -1,7 +1,8 @@
 // Tests of the route builder (CreateRoutesUI) as its user works it, behind the licence check: the
 // main window's Create Routes opens it on the day's zones, orders go onto a route, the route is
 // saved; then the rules it rests on (moving and removing stops, a route name already used that
-// day, an order's place among its zone's orders); against ServiceHost started with the tests' own data (TestData.Routes.xml).
+// day, an order's place among its zone's orders); against ServiceHost started with the tests' own
+// data (TestData.Routes.xml).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -167,32 +168,35 @@ namespace AppDelivery.Tests
         [Fact]
         public void OrdersAddedToTheTree_EachGoesAfterTheOrdersOfItsZoneWithALowerPriority()
         {
-            OrderDataset shown = new OrderDataset();
-            OrderDataset added = new OrderDataset();
-            // Order:priority. The tree shows 101 and 102 of zone 1; the orders added hold them again,
-            // with 103 and 104 of the same zone.
-            foreach (string order in new[] { "101:1", "102:5", "103:2", "104:3" })
-            {
-                foreach (OrderDataset orders in string.CompareOrdinal(order, "103") < 0 ? new[] { shown, added } : new[] { added })
-                {
-                    OrderDataset.DeliveryOrderLoadRow row = orders.DeliveryOrderLoad.NewDeliveryOrderLoadRow();
-                    row.USER_REFERENCE = order.Split(':')[0];
-                    row.INVOICE_NO = int.Parse(row.USER_REFERENCE);
-                    row.PRIORITY = short.Parse(order.Split(':')[1]);
-                    row.EXTENDED_PRIORITY = row.POSTAL_CODE = row.CITY_NAME = row.STATE_NAME = row.DELIVERY_ZONE_NAME = "";
-                    row.DELIVERY_ZONE_ID = 1;
-                    row.DESIGNER_ID = 7;
-                    row.DELIVERED_IND = 0;
-                    orders.DeliveryOrderLoad.AddDeliveryOrderLoadRow(row);
-                }
-            }
             TreeView tree = new TreeView();
             TreeViewHelper helper = new TreeViewHelper(tree);
-            helper.Populate(shown);
+            helper.Populate(ZoneOrders("101:1", "102:5"));
 
-            helper.AddOrders(added);
+            // The orders added hold the two shown again, with two more of the same zone.
+            helper.AddOrders(ZoneOrders("101:1", "102:5", "103:2", "104:3"));
 
             Assert.Equal(new[] { "101", "103", "104", "102" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Tag.ToString()));
+        }
+
+        /// <summary>
+        /// Orders of zone 1, each given as "order:priority".
+        /// </summary>
+        private static OrderDataset ZoneOrders(params string[] orders)
+        {
+            OrderDataset data = new OrderDataset();
+            foreach (string order in orders)
+            {
+                OrderDataset.DeliveryOrderLoadRow row = data.DeliveryOrderLoad.NewDeliveryOrderLoadRow();
+                row.USER_REFERENCE = order.Split(':')[0];
+                row.INVOICE_NO = int.Parse(row.USER_REFERENCE);
+                row.PRIORITY = short.Parse(order.Split(':')[1]);
+                row.EXTENDED_PRIORITY = row.POSTAL_CODE = row.CITY_NAME = row.STATE_NAME = row.DELIVERY_ZONE_NAME = "";
+                row.DELIVERY_ZONE_ID = 1;
+                row.DESIGNER_ID = 7;
+                row.DELIVERED_IND = 0;
+                data.DeliveryOrderLoad.AddDeliveryOrderLoadRow(row);
+            }
+            return data;
         }
 
         /// <summary>
